@@ -1,0 +1,54 @@
+using UnityEngine;
+using DG.Tweening;
+using UnityEngine.UI;
+
+[RequireComponent(typeof(SpriteRenderer))]
+public class MyCardsIcon : MonoBehaviour
+{
+    private SpriteRenderer m_iconImage;
+    public bool m_isShow;
+    public string iconImgFileName = string.Empty;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        string fullPath;
+        // The sprite is loaded from Resources under "IconImgs/<iconImgFileName>_jp" when the
+        // system language is Japanese and "_en" otherwise, so both files must exist.
+        fullPath = "IconImgs/" + this.iconImgFileName;
+        if (Application.systemLanguage == SystemLanguage.Japanese)
+        {
+            fullPath = fullPath + "_jp";
+        }
+        else
+		{
+            fullPath = fullPath + "_en";
+        }
+
+        this.m_iconImage = GetComponent<SpriteRenderer>();
+        this.m_iconImage.sprite = Resources.Load<Sprite>(fullPath);
+        if (this.m_iconImage.sprite == null)
+        {
+            Debug.LogError("no icon img.");
+        }
+        // The icon starts fully transparent and only appears through ShowIcon's fade.
+        var _color = this.m_iconImage.color;
+        _color = new Color(_color.r, _color.g, _color.b, 0f);
+        this.m_iconImage.color = _color; 
+    }
+
+    /// <summary>
+    /// The flag flips at once, while the fade runs for 1 second after a 0.5 second delay.
+    /// </summary>
+    public void ShowIcon()
+    {
+        this.m_iconImage.DOFade(1f, 1f).SetEase(Ease.OutExpo).SetDelay(0.5f);
+        m_isShow = true;
+    }
+
+    public void HideIcon()
+    {
+        this.m_iconImage.DOFade(0f, 1.5f).SetEase(Ease.OutExpo).SetDelay(0.5f);
+        m_isShow = false;
+    }
+}
