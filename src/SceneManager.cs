@@ -69,7 +69,8 @@ public class SceneManager : SingletonMonoBehaviour<SceneManager>{
 	/// wired here as well.
 	/// </summary>
 	void Awake () {
-		base.Awake ();
+		// A second SceneManager, made when a scene that holds one is loaded again, destroys itself here.
+		if (!CheckInstance ()) return;
 
 		m_fadeManager = GetComponent<FadeManager> ();
 		DontDestroyOnLoad (this);

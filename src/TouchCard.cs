@@ -27,7 +27,7 @@ public class TouchCard : MonoBehaviour, IPointerClickHandler, IBeginDragHandler,
 	public void OnPointerClick(PointerEventData eventData){
 		switch (m_card.m_location) {
 		// 手札にあるとき
-		case Card.CardLocation.MyCard:
+		case Card.CardLocation.InMyCards:
 			MyCards myCards = transform.parent.GetComponent<MyCards> ();
 			myCards.SelectInMyCards (gameObject);
 			m_isSelected = true;

@@ -42,6 +42,12 @@ public class UIPlayer : MonoBehaviour {
 		if (point > 0) {
 			m_score -= point;
 
+			// 減点をプレイヤーUIの横にperiodの間表示する
+			GameObject addedScore = Instantiate (m_uiAddedScorePrefab);
+			addedScore.transform.SetParent (m_frontCanvas.transform);
+			addedScore.transform.position = transform.position;
+			addedScore.GetComponent<UIAddScore> ().AddScore (point, period);
+
 			RectTransform scoreTrans = m_icon.GetComponent<RectTransform> ();
 			scoreTrans.DOShakeAnchorPos (
 				1,
