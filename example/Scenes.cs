@@ -118,16 +118,6 @@ public static class Scenes
         Make("CPUs", back, typeof(RectTransform));
         var front = Make("fCanvas", null, typeof(Canvas));
 
-        var settings = Make("Settings", null, typeof(Canvas)).transform;
-        MakeButton("OpenSettings", settings, null, typeof(BtOpenSettings));
-        var panel = Make("Panel", Make("SettingsBg", settings, typeof(RectTransform)).transform, typeof(RectTransform), typeof(BtSettings)).transform;
-        MakeImages("LevelList", MakeButton("SpeedBt", panel).transform, 3);
-        MakeButton("HomeBt", panel);
-        MakeButton("CloseBt", panel);
-        MakeLabel(panel, Label.Settings);
-        MakeLabel(panel, Label.PlaySpeed);
-        MakeLabel(panel, Label.BackHome);
-
         var game = Make("GameController", null, typeof(GameController)).GetComponent<GameController>();
         game.m_deck = deck;
         game.m_layout = layout;
@@ -137,6 +127,17 @@ public static class Scenes
         game.m_cardObjPrefab = s_card;
         game.m_notationPrefab = s_notation;
         game.m_sceneManagerPrefab = s_sceneManager;
+
+        // Made after the GameController, whose Start makes the SceneManager when the scene is opened directly.
+        var settings = Make("Settings", null, typeof(Canvas)).transform;
+        MakeButton("OpenSettings", settings, null, typeof(BtOpenSettings));
+        var panel = Make("Panel", Make("SettingsBg", settings, typeof(RectTransform)).transform, typeof(RectTransform), typeof(BtSettings)).transform;
+        MakeImages("LevelList", MakeButton("SpeedBt", panel).transform, 3);
+        MakeButton("HomeBt", panel);
+        MakeButton("CloseBt", panel);
+        MakeLabel(panel, Label.Settings);
+        MakeLabel(panel, Label.PlaySpeed);
+        MakeLabel(panel, Label.BackHome);
     }
 
     static void BuildResults()
