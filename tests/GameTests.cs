@@ -115,10 +115,14 @@ public class GameTests : GameTest
             Assert.Equal(State.SelectLeadCard, Game.m_state);
             Game.m_playerCpuList[0].m_level = 1;
         }
-        // Your card below every row: the rows open, and the one you tap is yours.
-        while (Game.m_state != State.GameEnd && Hand[0] > Enumerable.Range(0, 4).Min(i => Row(i).Last())) PlayCheckedTurn(Hand.Last());
-        Assert.NotEqual(State.GameEnd, Game.m_state);
-        int card = Hand[0];
+        // Your card below every row and below the CPU's: the rows open, and the one you tap is yours.
+        while (!(Game.m_state == State.SelectLeadCard && Hand[0] < Enumerable.Range(0, 4).Min(i => Row(i).Last())
+            && Game.m_playerCpuList.All(cpu => cpu.m_cardList[cpu.SelectLeadCard(Rows)] > Hand[0])))
+        {
+            if (Game.m_state == State.GameEnd) Run("wait 5", "click Canvas/ReStart", "wait 2");
+            else PlayCheckedTurn(Hand.Last());
+        }
+        int card = Hand[0], score = Game.m_player.GetScore();
         Run("click Players/You/MyCards/" + card, "swipe Players/You/MyCards/" + card);
         WaitFor(() => Game.m_state == State.SelectQueue);
         var row = Row(2);
@@ -127,7 +131,7 @@ public class GameTests : GameTest
         Run("click Layout/CardQueue2/Touch");
         WaitFor(() => TurnOver);
         Assert.Equal(card, Row(2)[0]);
-        Assert.Equal(-row.Sum(c => (int)Constants.GetPoint(c)), Game.m_player.GetScore());
+        Assert.Equal(score - Points(row), Game.m_player.GetScore());
         Assert.Empty(Errors);
     }
 
