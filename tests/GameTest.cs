@@ -14,7 +14,7 @@ public abstract class GameTest : IDisposable
 {
     protected readonly List<string> Log = new List<string>();
     protected readonly List<string> Errors = new List<string>();
-    readonly string m_prefs = Path.GetTempFileName();
+    string m_prefs = Path.GetTempFileName();
 
     protected GameTest()
     {
@@ -32,6 +32,16 @@ public abstract class GameTest : IDisposable
     {
         Application.logMessageReceived -= OnLog;
         File.Delete(m_prefs);
+    }
+
+    /// <summary>What a later run of the game finds: the saved settings' file alone.</summary>
+    protected void NextRun()
+    {
+        var next = Path.GetTempFileName();
+        File.Copy(m_prefs, next, true);
+        File.Delete(m_prefs);
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", m_prefs = next);
+        Scenes.Boot(0);
     }
 
     protected static void Run(params string[] commands)

@@ -23,17 +23,19 @@ public class GameTests : GameTest
         var scores = Enumerable.Range(0, Game.m_playerCpuList.Count + 1).Select(Score).ToArray();
         var cpuLeads = Game.m_playerCpuList.Select(cpu => cpu.m_cardList[cpu.SelectLeadCard(Rows)]).ToList();
         var shown = new HashSet<string>();
-        bool faceUp = false;
+        bool faceUp = false, asked = false;
         var leads = new SortedList<int, int>();
         PlayTurn(card, row, () =>
         {
             if (Game.m_playerLeadCardsList.Count > 0) leads = new SortedList<int, int>(Game.m_playerLeadCardsList);
             foreach (var text in GameObject.Find("fCanvas").GetComponentsInChildren<UIAddScore>()) shown.Add(text.GetComponent<Text>().text);
+            asked |= Game.m_state == State.SelectQueue;
             if (Game.m_state == State.Waiting || Game.m_state == State.SelectQueue)
                 faceUp |= Game.m_playerLeadCardsObjList.All(c => c.transform.eulerAngles.y < 1 || c.transform.eulerAngles.y > 359);
         });
         Assert.Equal(cpuLeads, leads.Where(l => l.Value > 0).OrderBy(l => l.Value).Select(l => l.Key));
         Assert.True(faceUp);
+        Assert.Equal(leads.Values[0] == 0 && rows.All(r => r.Last() > leads.Keys[0]), asked);
         foreach (var lead in leads)
         {
             var fits = Enumerable.Range(0, 4).Where(i => rows[i].Last() < lead.Key).ToList();
@@ -163,7 +165,7 @@ public class GameTests : GameTest
         Assert.Equal(1, Manager.m_playSpeed);
         Run("click Settings/SettingsBg/Panel/SpeedBt", "click Settings/SettingsBg/Panel/HomeBt", "wait 1");
         Assert.Equal((int)SceneManager.Scene.Title, Engine.loadedLevel);
-        Scenes.Boot(0);
+        NextRun();
         Assert.Equal(2, Manager.m_playSpeed);
         Assert.Empty(Errors);
     }

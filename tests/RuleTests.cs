@@ -143,20 +143,25 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void TheLowestCardIsPlacedFirstAndTakesTheFullRow()
+    public void TheLowestCardGoesFirstAndAsksForARowOnlyBelowEveryRow()
     {
         StartGame(1);
-        int mine = Hand.Last(), theirs = mine - 1;
         var cpu = Game.m_playerCpuList[0];
-        cpu.m_cardList[0] = theirs;
         cpu.m_level = 0;
-        SetRows(Enumerable.Range(mine - 8, 5).ToArray(), new[] { 1 }, new[] { 1 }, new[] { 1 });
-        int points = Enumerable.Range(mine - 8, 5).Sum(c => (int)GetPoint(c));
         bool asked = false;
+        int mine = Hand.Last(), theirs = mine - 1;
+        cpu.m_cardList[0] = theirs;
+        SetRows(Enumerable.Range(mine - 8, 5).ToArray(), new[] { 1 }, new[] { 1 }, new[] { 1 });
         PlayTurn(mine, 0, () => asked |= Game.m_state == GameController.PlayState.SelectQueue);
         Assert.False(asked);
         Assert.Equal(new[] { theirs, mine }, Row(0));
-        Assert.Equal((0, -points), (Game.m_player.GetScore(), cpu.Score));
+        Assert.Equal((0, -Enumerable.Range(mine - 8, 5).Sum(c => (int)GetPoint(c))), (Game.m_player.GetScore(), cpu.Score));
+        // Your card below every row, theirs above them: you are asked.
+        mine = Hand[0];
+        cpu.m_cardList[0] = mine + 2;
+        SetRows(new[] { mine + 1 }, new[] { mine + 1 }, new[] { mine + 1 }, new[] { mine + 1 });
+        PlayTurn(mine, 0, () => asked |= Game.m_state == GameController.PlayState.SelectQueue);
+        Assert.True(asked);
     }
 
     void ShowResults(int player, params int[] cpus)
