@@ -24,14 +24,14 @@ namespace UnityEngine
         static readonly List<Routine> s_routines = new List<Routine>();
         static readonly Dictionary<int, Action> s_scenes = new Dictionary<int, Action>();
         static readonly Dictionary<(Type, string), MethodInfo> s_messages = new Dictionary<(Type, string), MethodInfo>();
-        static int s_serial, s_building, s_pendingLevel = -1;
+        static int s_building, s_pendingLevel = -1;
         static long s_frame;
         internal static double s_time, s_levelStart;
 
         /// <summary>The build index of the scene loaded last.</summary>
         public static int loadedLevel { get; private set; } = -1;
 
-        /// <summary>Destroys every object, prefabs included, and forgets the scenes and the time.</summary>
+        /// <summary>A fresh start: destroys every object in the scenes and forgets the scenes, the tweens and the time.</summary>
         public static void Reset()
         {
             foreach (var go in s_objects.ToArray()) Kill(go);
@@ -66,15 +66,10 @@ namespace UnityEngine
         public static GameObject MakePrefab(GameObject root)
         {
             foreach (var go in Tree(root)) s_objects.Remove(go);
-            root.m_keep = true;
             return root;
         }
 
-        internal static void Register(GameObject go)
-        {
-            go.m_serial = ++s_serial;
-            s_objects.Add(go);
-        }
+        internal static void Register(GameObject go) => s_objects.Add(go);
 
         internal static IEnumerable<GameObject> Live() => s_objects.ToArray().Where(go => go);
 
@@ -113,9 +108,10 @@ namespace UnityEngine
             map[original] = go;
             foreach (var c in original.m_components)
             {
-                Component copy = c is Transform ? go.transform : (Component)Activator.CreateInstance(c.GetType(), true);
+                Component copy = go.transform;
                 if (!(c is Transform))
                 {
+                    copy = (Component)Activator.CreateInstance(c.GetType(), true);
                     copy.m_gameObject = go;
                     go.m_components.Add(copy);
                 }
@@ -259,12 +255,6 @@ namespace UnityEngine
                 else if (s_time >= r.resumeAt) Advance(r);
             Flush();
             if (s_pendingLevel >= 0) Load(s_pendingLevel, true);
-        }
-
-        /// <summary>Runs that much game time, a frame at a time.</summary>
-        public static void Run(float seconds)
-        {
-            for (int i = (int)Math.Round(seconds * 60); i > 0; i--) Step();
         }
 
         internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body)

@@ -25,7 +25,7 @@ namespace UnityEngine
 
     public enum SystemLanguage { English, Japanese }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Log, Exception }
 
     public static class Application
     {
