@@ -8,8 +8,9 @@ public static class Program
 {
     public static void Main(string[] args)
     {
+        Console.WriteLine("Commands: click PATH, swipe PATH, wait SECONDS, show PATH [DEPTH].");
         Scenes.Boot(args.Length > 0 ? int.Parse(args[0]) : 0);
-        Console.WriteLine("Scene " + Engine.loadedLevel + ". Commands: click PATH, swipe PATH, wait SECONDS, show PATH [DEPTH].");
+        Console.WriteLine("Scene " + Engine.loadedLevel + " loaded.");
         string line;
         while ((line = Console.ReadLine()) != null) Run(line);
     }

@@ -444,8 +444,7 @@ public class PlayerCPU : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns -1 for an empty hand; a card with id 104 is never chosen because the comparison is
-    /// strict.
+    /// Returns -1 for an empty hand.
     /// </summary>
     int getMinimumCardIndex()
     {
@@ -454,7 +453,7 @@ public class PlayerCPU : MonoBehaviour
             return -1;
         }
 
-        int minimumCardId = 104;
+        int minimumCardId = Constants.CARD_NUM + 1;
         int minimumCardIndex = -1;
 
         for (int i = 0; i < m_cardList.Count; i++)

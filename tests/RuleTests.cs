@@ -138,6 +138,8 @@ public class RuleTests : GameTest
         SetRows(new[] { 8, 12, 13, 14 }, new[] { 17, 18, 19, 24 }, new[] { 27, 28, 29, 34 }, new[] { 101, 102 });
         Assert.Equal(38, Choose(2, 38, 5));
         Assert.Equal(5, Choose(3, 38, 5));
+        SetRows(Enumerable.Range(1, 5).ToArray(), Enumerable.Range(11, 5).ToArray(), Enumerable.Range(21, 5).ToArray(), Enumerable.Range(31, 5).ToArray());
+        Assert.Equal(104, Choose(1, 104));
         SetRows(new[] { 20, 30 }, new[] { 1 }, new[] { 55 }, new[] { 11 });
         Assert.Equal(1, cpu.SelectQueue(Rows));
     }
