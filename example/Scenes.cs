@@ -39,6 +39,14 @@ public static class Scenes
         return go;
     }
 
+    /// <summary>A choice button wired to its script's SelectNext, as the inspector would wire it.</summary>
+    static Transform MakeChoice<T>(string name, Transform parent, Func<T, UnityAction> selectNext) where T : Component
+    {
+        var go = MakeButton(name, parent, null, typeof(T));
+        go.GetComponent<Button>().onClick.AddListener(selectNext(go.GetComponent<T>()));
+        return go.transform;
+    }
+
     static void MakeLabel(Transform parent, Label label) =>
         Make(label.ToString(), parent, typeof(Text), typeof(LocalizedText)).GetComponent<LocalizedText>().m_label = label;
 
@@ -60,17 +68,11 @@ public static class Scenes
         MakeButton("Advertise", config);
         MakeButton("Achivement", config);
         MakeLabel(config, Label.PlayerColor);
-        var color = MakeButton("ColorSelect", config, null, typeof(BtColorSelect));
-        color.GetComponent<Button>().onClick.AddListener(color.GetComponent<BtColorSelect>().SelectNext);
-        Make("Icon", color.transform, typeof(Image));
+        Make("Icon", MakeChoice<BtColorSelect>("ColorSelect", config, b => b.SelectNext), typeof(Image));
         MakeLabel(config, Label.EnemyNum);
-        var opponents = MakeButton("OpponentsSelect", config, null, typeof(BtOpponentsSelect));
-        opponents.GetComponent<Button>().onClick.AddListener(opponents.GetComponent<BtOpponentsSelect>().SelectNext);
-        MakeImages("OpponentsList", opponents.transform, 4);
+        MakeImages("OpponentsList", MakeChoice<BtOpponentsSelect>("OpponentsSelect", config, b => b.SelectNext), 4);
         MakeLabel(config, Label.EnemyLevel);
-        var difficulty = MakeButton("DifficultySelect", config, null, typeof(BtDifficultySelect));
-        difficulty.GetComponent<Button>().onClick.AddListener(difficulty.GetComponent<BtDifficultySelect>().SelectNext);
-        MakeImages("LevelList", difficulty.transform, 3);
+        MakeImages("LevelList", MakeChoice<BtDifficultySelect>("DifficultySelect", config, b => b.SelectNext), 3);
 
         var title = Make("Title", canvas, typeof(RectTransform)).transform;
         MakeLabel(title, Label.Title1);

@@ -54,6 +54,7 @@ public abstract class GameTest : IDisposable
     protected static GameController Game => (GameController)UnityEngine.Object.FindObjectOfType(typeof(GameController));
     protected static Layout Rows => Game.m_layout;
     protected static List<int> Hand => Game.m_player.GetComponentInChildren<MyCards>().m_cardList.Keys.ToList();
+    protected static int Points(IEnumerable<int> cards) => cards.Sum(c => (int)Constants.GetPoint(c));
     protected static List<int> Row(int index) => Rows.m_cardQueues[index].m_cardQueue.Select(c => c.ID).ToList();
 
     /// <summary>Steps frames until the condition holds, calling each after every frame.</summary>

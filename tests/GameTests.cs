@@ -8,7 +8,6 @@ using State = GameController.PlayState;
 
 public class GameTests : GameTest
 {
-    static int Points(IEnumerable<int> cards) => cards.Sum(c => (int)Constants.GetPoint(c));
     static int Score(int player) => player == 0 ? Game.m_player.GetScore() : Game.m_playerCpuList[player - 1].Score;
     static string Notation => GameObject.Find("fCanvas").GetComponentsInChildren<UINotation>().Last().GetComponentInChildren<Text>().text;
 

@@ -157,7 +157,7 @@ public class RuleTests : GameTest
         PlayTurn(mine, 0, () => asked |= Game.m_state == GameController.PlayState.SelectQueue);
         Assert.False(asked);
         Assert.Equal(new[] { theirs, mine }, Row(0));
-        Assert.Equal((0, -Enumerable.Range(mine - 8, 5).Sum(c => (int)GetPoint(c))), (Game.m_player.GetScore(), cpu.Score));
+        Assert.Equal((0, -Points(Enumerable.Range(mine - 8, 5))), (Game.m_player.GetScore(), cpu.Score));
         // Your card below every row, theirs above them: you are asked.
         mine = Hand[0];
         cpu.m_cardList[0] = mine + 2;
