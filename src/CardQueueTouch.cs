@@ -62,6 +62,9 @@ public class CardQueueTouch : MonoBehaviour, IPointerClickHandler
 
     public void HideUI()
     {
+        // A fade-in still under way is stopped, so that its OnComplete can't enable the collider
+        // again.
+        m_spriteRenderer.DOKill();
         m_spriteRenderer.DOFade(0.0f, 1.5f).SetEase(Ease.OutExpo).SetDelay(CardQueueConstants.TOUCH_DELAY);
         // The collider is disabled at once, not after the fade, so taps stop immediately while the
         // row is still fading.

@@ -334,7 +334,7 @@ public class GameController : MonoBehaviour
         bool bIsMoving = true;
         foreach (var card in m_playerLeadCardsObjList)
         {
-            bIsMoving = !card.isTween();
+            bIsMoving = bIsMoving && !card.isTween();
         }
 
         if (bIsMoving == true)
@@ -371,7 +371,7 @@ public class GameController : MonoBehaviour
         bool bIsMoving = true;
         foreach (var card in m_playerLeadCardsObjList)
         {
-            bIsMoving = !card.isTween();
+            bIsMoving = bIsMoving && !card.isTween();
         }
 
         if (bIsMoving == true)

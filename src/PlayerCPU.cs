@@ -75,10 +75,10 @@ public class PlayerCPU : MonoBehaviour
                 {
                     tmpCandidateScore += 10 - this.diff;
                 }
-                else if (this.diff > 15)
+                else if (this.diff > 15 && this.diff <= 20)
                 {
-                    // Any diff above 15 falls into this branch, so the branch for above 20 is
-                    // never reached; a diff of 25 subtracts 10.
+                    // 16 to 20 subtract 1 to 5; above 20 the next branch subtracts more, e.g. 25
+                    // subtracts 15.
                     tmpCandidateScore -= diff - 15;
                 }
                 else if (this.diff > 20)
@@ -275,7 +275,7 @@ public class PlayerCPU : MonoBehaviour
                 // Candidates scoring -100 or less are never picked, and only a strictly higher
                 // score replaces the best, so the first of equal scores wins.
                 int maxCandidateScore = -100;
-                CandidateInfo maxScoreCandidate = new CandidateInfo();
+                CandidateInfo maxScoreCandidate = new CandidateInfo { cardIndex = -1 };
                 
                 List<CandidateInfo> candidateList = new List<CandidateInfo>();
 
@@ -292,8 +292,7 @@ public class PlayerCPU : MonoBehaviour
                     candidateList.Add(cand);
                 }
 
-                // With no candidate above -100 the default struct has cardIndex 0, so this branch
-                // is not taken and card 0 is played.
+                // With no candidate above -100 the lowest card is played.
                 if (maxScoreCandidate.cardIndex < 0)
                 {
                     cardIndex = getMinimumCardIndex(); // レイアウトにカードナシ
@@ -310,7 +309,7 @@ public class PlayerCPU : MonoBehaviour
             case 3:
 
                 int maxCandidateScoreL3 = -100;
-                CandidateInfo maxScoreCandidateL3 = new CandidateInfo();
+                CandidateInfo maxScoreCandidateL3 = new CandidateInfo { cardIndex = -1 };
 
                 List<CandidateInfo> candidateListL3 = new List<CandidateInfo>();
 

@@ -36,12 +36,12 @@ public class TouchCard : MonoBehaviour, IPointerClickHandler, IBeginDragHandler,
 	}
 	public void OnDrag(PointerEventData eventData){
 		if (m_isSelected) {
-			// At most 11 entries are kept. Each is the offset from where the drag began, not a
-			// per-event step.
+			// At most 11 entries are kept. Each is the step since the previous drag event.
 			if (m_posQueue.Count > 10) {
 				m_posQueue.Dequeue ();
 			}
 			m_posQueue.Enqueue (eventData.position - m_prevPosition);
+			m_prevPosition = eventData.position;
 		}
 	}
 	public void OnBeginDrag(PointerEventData eventData){

@@ -71,9 +71,9 @@ public class TouchTest : MonoBehaviour, IPointerClickHandler, IEventSystemHandle
         {
             m_posQueue.Dequeue();
         }
-        // Each entry is the offset from the drag start, not from the previous drag event, because
-        // m_prevPosition is only set in OnBeginDrag.
+        // Each entry is the step since the previous drag event.
         m_posQueue.Enqueue(eventData.position - m_prevPosition);
+        m_prevPosition = eventData.position;
 
         Debug.Log("OnDrag : " + m_posQueue);
     }

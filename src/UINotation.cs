@@ -53,7 +53,7 @@ public class UINotation : MonoBehaviour {
 		// slide-in. It ends by destroying this object.
 		rt.DOAnchorPos (new Vector2 (width * -m_horizontalDir, 0), 1.0f, false)
 			.SetDelay (delayTime + 1 + 0.5f)
-			.SetEase (m_easeIn)
+			.SetEase (m_easeOut)
 			.OnComplete(EndTween);	// ここでUIを削除する
 	}
 }

@@ -1,7 +1,8 @@
 // Stand-in for DOTween (DG.Tweening): a small working tween engine, written from what the scripts
 // call. A tween waits out its delay, takes its start value, calls OnStart, moves the value every
 // frame by the eased share of its time, sets the end value and calls OnComplete. The engine's
-// frame loop steps it; a tween whose target is destroyed is dropped without a word.
+// frame loop steps it; a tween whose target is destroyed, or that is killed, is dropped without a
+// word.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,7 +18,8 @@ namespace DG.Tweening
 
     public class Tweener
     {
-        readonly UnityEngine.Object m_target;
+        internal readonly UnityEngine.Object m_target;
+        internal bool m_killed;
         readonly float m_duration;
         readonly Func<Action<float>> m_begin;
         Action<float> m_apply;
@@ -41,7 +43,7 @@ namespace DG.Tweening
         /// <summary>False once the tween is over.</summary>
         internal bool Step(float deltaTime)
         {
-            if (!m_target) return false;
+            if (!m_target || m_killed) return false;
             m_elapsed += deltaTime;
             if (m_elapsed < m_delay) return true;
             if (m_apply == null)
@@ -164,6 +166,12 @@ namespace DG.Tweening
                 return k => t.anchoredPosition = k >= 1 ? from : from + new Vector2(
                     UnityEngine.Random.Range(-strength.x, strength.x), UnityEngine.Random.Range(-strength.y, strength.y)) * (1 - k);
             }).SetEase(Ease.Linear);
+
+        /// <summary>Stops the target's tweens where they are, with no OnComplete.</summary>
+        public static void DOKill(this Component target)
+        {
+            foreach (var tween in DOTween.s_tweens) if (tween.m_target == target) tween.m_killed = true;
+        }
     }
 }
 

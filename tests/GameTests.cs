@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using State = GameController.PlayState;
@@ -93,12 +94,38 @@ public class GameTests : GameTest
     public void LeadingPlacesEveryCardByTheRule()
     {
         StartGame(4, 2);
+        // A short slow drag of the selected card, ten moves of a hundredth of the screen, does not lead it.
+        Run("click Players/You/MyCards/" + Hand.Last());
+        var touch = Get<TouchCard>("Players/You/MyCards/" + Hand.Last());
+        var drag = new PointerEventData { position = new Vector2(0, Screen.height / 4f) };
+        touch.OnBeginDrag(drag);
+        for (int i = 0; i < 10; i++) { drag.position += new Vector2(0, Screen.height / 100f); touch.OnDrag(drag); }
+        touch.OnEndDrag(drag);
+        Run("wait 1");
+        Assert.Equal(State.SelectLeadCard, Game.m_state);
         PlayCheckedTurn(Hand.Last());
         Assert.Equal(9, Hand.Count);
         Assert.Equal("Turn:2", Notation);
         // Rows fill up: play on until a sixth card has taken a row.
         while (Game.m_state != State.GameEnd && Enumerable.Range(0, 5).All(p => Score(p) == 0)) PlayCheckedTurn(Hand.Last());
         Assert.Contains(Enumerable.Range(0, 5), p => Score(p) < 0);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void TheTurnWaitsUntilEveryLeadCardHasStopped()
+    {
+        StartGame();
+        Run("click Players/You/MyCards/" + Hand[0], "swipe Players/You/MyCards/" + Hand[0]);
+        foreach (var wait in new[] { State.WaitLeadCard, State.WaitOpenCard })
+        {
+            WaitFor(() => Game.m_state == wait && Game.m_playerLeadCardsObjList[0].isTween());
+            // The last card stops before the others: the turn still waits for them.
+            Game.m_playerLeadCardsObjList.Last().endTween();
+            Engine.Step();
+            Assert.Equal(wait, Game.m_state);
+        }
+        WaitFor(() => TurnOver || Game.m_state == State.SelectQueue);
         Assert.Empty(Errors);
     }
 

@@ -110,7 +110,7 @@ public class RuleTests : GameTest
     {
         Assert.Equal(new[] { 5, 3, 1, 0 }, new[] { 1, 2, 3, 4 }.Select(p => Candidate(true, p)));
         Assert.Equal(new[] { 10, 2, 0, -4, 0 }, new[] { 104, 100, 99, 95, 94 }.Select(l => Candidate(false, 0, last: l)));
-        Assert.Equal(new[] { 50, 25, 10, 10, 5, 1, 0, 0, -1, -10 }, new[] { 1, 2, 3, 4, 5, 9, 10, 15, 16, 25 }.Select(d => Candidate(false, 0, diff: d)));
+        Assert.Equal(new[] { 50, 25, 10, 10, 5, 1, 0, 0, -1, -15 }, new[] { 1, 2, 3, 4, 5, 9, 10, 15, 16, 25 }.Select(d => Candidate(false, 0, diff: d)));
         Assert.Equal(-1000, Candidate(false, 0, diff: 1, length: 5));
         Assert.Equal(new[] { 40, 10 }, new[] { 0, 3 }.Select(n => Candidate(false, 0, length: n)));
         Assert.Equal(new[] { 20, 2 }, new[] { 5, 6 }.Select(p => Candidate(false, p, diff: 4, length: 3)));
@@ -140,6 +140,7 @@ public class RuleTests : GameTest
         Assert.Equal(5, Choose(3, 38, 5));
         SetRows(Enumerable.Range(1, 5).ToArray(), Enumerable.Range(11, 5).ToArray(), Enumerable.Range(21, 5).ToArray(), Enumerable.Range(31, 5).ToArray());
         Assert.Equal(104, Choose(1, 104));
+        Assert.Equal(new[] { 36, 36 }, new[] { 2, 3 }.Select(level => Choose(level, 40, 36)));
         SetRows(new[] { 20, 30 }, new[] { 1 }, new[] { 55 }, new[] { 11 });
         Assert.Equal(1, cpu.SelectQueue(Rows));
     }

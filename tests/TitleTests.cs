@@ -122,7 +122,7 @@ public class TitleTests : GameTest
     {
         Scenes.Boot(Scenes.TouchTest);
         Run("swipe TouchTest");
-        Assert.Equal("(0.0, 2640.0)OnDrop\n", Label("Canvas/Text"));
+        Assert.Equal("(0.0, 480.0)OnDrop\n", Label("Canvas/Text"));
         Run("click Canvas/Clear");
         Assert.Equal("", Label("Canvas/Text"));
         Assert.Empty(Errors);
