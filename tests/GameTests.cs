@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using State = GameController.PlayState;
@@ -96,11 +95,7 @@ public class GameTests : GameTest
         StartGame(4, 2);
         // A short slow drag of the selected card, ten moves of a hundredth of the screen, does not lead it.
         Run("click Players/You/MyCards/" + Hand.Last());
-        var touch = Get<TouchCard>("Players/You/MyCards/" + Hand.Last());
-        var drag = new PointerEventData { position = new Vector2(0, Screen.height / 4f) };
-        touch.OnBeginDrag(drag);
-        for (int i = 0; i < 10; i++) { drag.position += new Vector2(0, Screen.height / 100f); touch.OnDrag(drag); }
-        touch.OnEndDrag(drag);
+        Engine.Swipe(GameObject.Find("Players/You/MyCards/" + Hand.Last()), 1 / 10f);
         Run("wait 1");
         Assert.Equal(State.SelectLeadCard, Game.m_state);
         PlayCheckedTurn(Hand.Last());

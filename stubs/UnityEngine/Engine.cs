@@ -317,15 +317,18 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>A drag upwards over a quarter of the screen in ten moves, ending with a drop on the object.</summary>
-        public static bool Swipe(GameObject go)
+        /// <summary>
+        /// A drag upwards over that share of the screen's height (a quarter if not given) in ten moves,
+        /// ending with a drop on the object.
+        /// </summary>
+        public static bool Swipe(GameObject go, float share = 1 / 4f)
         {
             if (!Reachable(go)) return false;
             var data = new PointerEventData { position = new Vector2(Screen.width / 2f, Screen.height / 4f) };
             foreach (var h in Handlers<IBeginDragHandler>(go)) Guard(() => h.OnBeginDrag(data));
             for (int i = 0; i < 10; i++)
             {
-                data.position += new Vector2(0, Screen.height / 40f);
+                data.position += new Vector2(0, Screen.height * share / 10);
                 foreach (var h in Handlers<IDragHandler>(go)) Guard(() => h.OnDrag(data));
             }
             foreach (var h in Handlers<IEndDragHandler>(go)) Guard(() => h.OnEndDrag(data));
