@@ -70,7 +70,7 @@ public class CardQueue : MonoBehaviour
 			GameObject delObj;
 			delObj = m_cardQueue[i].gameObject;
 			Card delCard = delObj.GetComponent<Card>();
-			Vector3 shrinkScale = new Vector3(0.5f,0.5f,1.0f);
+			Vector3 shrinkScale = new Vector3(CardQueueConstants.SCALE_PLAYER_TAKE,CardQueueConstants.SCALE_PLAYER_TAKE,1.0f);
 			//起点
 			CardAnimation.AnimInfo startInfo	= new CardAnimation.AnimInfo(transform);
 			startInfo.position					= delObj.transform.position;
@@ -80,7 +80,7 @@ public class CardQueue : MonoBehaviour
 			CardAnimation.AnimInfo keepInfo 	= new CardAnimation.AnimInfo(transform);
 			// Each card sits 0.1 further toward the camera than the one before it, so later cards
 			// draw on top while they wait in front of the queue.
-			keepInfo.position 					= transform.position + new Vector3(0.0f,0.0f,-5.0f + i*-0.1f);
+			keepInfo.position 					= transform.position + new Vector3(0.0f,0.0f,CardQueueConstants.OFFSET_PILED_DEPTH + i*CardQueueConstants.INTERVAL_PILED_DEPTH);
 			keepInfo.rotation 					= Quaternion.identity;
 			keepInfo.scale						= Vector3.one;
 			//終点
@@ -90,7 +90,7 @@ public class CardQueue : MonoBehaviour
 			targetInfo.scale					= shrinkScale;
 			// All five phases last 0.5 / playSpeed; at speed 2 each takes 0.25 s, 1.25 s in total,
 			// and then the card destroys itself.
-			delCard.StartRemoveAnimation(startInfo,keepInfo,targetInfo,0.5f/m_sceneManager.m_playSpeed,0.5f/m_sceneManager.m_playSpeed,0.5f/m_sceneManager.m_playSpeed,0.5f/m_sceneManager.m_playSpeed,0.5f/m_sceneManager.m_playSpeed,true);
+			delCard.StartRemoveAnimation(startInfo,keepInfo,targetInfo,CardQueueConstants.TIME_PLAYER_TAKE/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_PLAYER_TAKE/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_PLAYER_TAKE/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_PLAYER_TAKE/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_PLAYER_TAKE/m_sceneManager.m_playSpeed,true);
 		}
 		// The list is cleared at once while the cards are still flying, so the queue counts as
 		// empty straight away.
@@ -104,10 +104,10 @@ public class CardQueue : MonoBehaviour
 		
 		cardObj.transform.SetParent(transform);
 		// Pushed 10 toward the camera so the incoming card draws above the cards already queued.
-		cardObj.transform.position += new Vector3(0.0f,0.0f,-10.0f);
+		cardObj.transform.position += new Vector3(0.0f,0.0f,CardQueueConstants.OFFSET_CARD_DEPTH);
 		// Slot position comes from the current count before the card is added, e.g. the third card
 		// (count 2) lands at x 8, z -2 relative to the queue.
-		Vector3 targetPos = new Vector3(0.0f+4.0f*m_cardQueue.Count,0.0f,0.0f+-1.0f*m_cardQueue.Count);
+		Vector3 targetPos = new Vector3(CardQueueConstants.OFFSET_HORIZONTAL+CardQueueConstants.INTERVAL_HORIZONTAL*m_cardQueue.Count,0.0f,CardQueueConstants.OFFSET_DEPTH+CardQueueConstants.INTERVAL_DEPTH*m_cardQueue.Count);
 		Vector3 targetScale = Vector3.one;
 		
 		switch(useAnim)
@@ -119,21 +119,21 @@ public class CardQueue : MonoBehaviour
 			plainTargetInfo.scale		= targetScale;
 			// Uses the Ease-free overload, so this move takes a fixed 0.5 s and ignores play
 			// speed.
-			card.StartAnimation(plainTargetInfo,0.5f);
+			card.StartAnimation(plainTargetInfo,CardQueueConstants.TIME_ANIMATION);
 			break;
 			
 		case CardAnimation.CardAnimState.LayoutAnimating:
 			CardAnimation.AnimInfo initTargetInfo = new CardAnimation.AnimInfo(transform);
-			initTargetInfo.position			= new Vector3(0.0f,0.0f,-10.0f);
+			initTargetInfo.position			= new Vector3(0.0f,0.0f,CardQueueConstants.OFFSET_CARD_DEPTH);
 			initTargetInfo.rotation			= Quaternion.identity;
-			initTargetInfo.scale			= Vector3.one*1.5f;
+			initTargetInfo.scale			= Vector3.one*CardQueueConstants.SCALE_CARD_CENTER;
 			CardAnimation.AnimInfo endTargetInfo = new CardAnimation.AnimInfo(transform);
 			endTargetInfo.position	= transform.position + targetPos;
 			endTargetInfo.rotation	= Quaternion.identity;
 			endTargetInfo.scale		= targetScale;
 			// The card first goes to a fixed world point at 1.5x scale, holds, then settles into
 			// its slot.
-			card.StartLayoutAnimation(initTargetInfo,endTargetInfo,0.5f/m_sceneManager.m_playSpeed,0.5f/m_sceneManager.m_playSpeed,0.5f/m_sceneManager.m_playSpeed);
+			card.StartLayoutAnimation(initTargetInfo,endTargetInfo,CardQueueConstants.TIME_LAYOUT_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_LAYOUT_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_LAYOUT_ANIMATION/m_sceneManager.m_playSpeed);
 			break;
 			
 		case CardAnimation.CardAnimState.RemoveAnimating:
@@ -141,21 +141,21 @@ public class CardQueue : MonoBehaviour
 			// dropping onto the queue origin, the first slot.
 			if(wait)
 			{
-				CardAnimation.AnimInfo startInfo	= new CardAnimation.AnimInfo(card.transform.position + new Vector3(0.0f,0.0f,-10.0f),Quaternion.identity,targetScale);
-				CardAnimation.AnimInfo middleInfo	= new CardAnimation.AnimInfo(card.transform.position + new Vector3(0.0f,0.0f,-10.0f),Quaternion.identity,targetScale);
+				CardAnimation.AnimInfo startInfo	= new CardAnimation.AnimInfo(card.transform.position + new Vector3(0.0f,0.0f,CardQueueConstants.OFFSET_CARD_DEPTH),Quaternion.identity,targetScale);
+				CardAnimation.AnimInfo middleInfo	= new CardAnimation.AnimInfo(card.transform.position + new Vector3(0.0f,0.0f,CardQueueConstants.OFFSET_CARD_DEPTH),Quaternion.identity,targetScale);
 				CardAnimation.AnimInfo endInfo		= new CardAnimation.AnimInfo(transform.position,Quaternion.identity,targetScale);
-				card.StartRemoveAnimation(startInfo,middleInfo,endInfo,0.5f/m_sceneManager.m_playSpeed,0.5f/m_sceneManager.m_playSpeed,0.5f/m_sceneManager.m_playSpeed,0.5f/m_sceneManager.m_playSpeed,0.5f/m_sceneManager.m_playSpeed);
+				card.StartRemoveAnimation(startInfo,middleInfo,endInfo,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed);
 			}else{
 				// Not waiting: the card goes from the fixed point to 20 to the right of the queue,
 				// then back to the first slot.
-				targetPos = new Vector3(20.0f,0.0f,-10.0f);
+				targetPos = new Vector3(20.0f,0.0f,CardQueueConstants.OFFSET_CARD_DEPTH);
 				//起点上にいる
-				CardAnimation.AnimInfo startInfo	= new CardAnimation.AnimInfo(new Vector3(0.0f,0.0f,-10.0f),Quaternion.identity,Vector3.one*1.5f);
+				CardAnimation.AnimInfo startInfo	= new CardAnimation.AnimInfo(new Vector3(0.0f,0.0f,CardQueueConstants.OFFSET_CARD_DEPTH),Quaternion.identity,Vector3.one*CardQueueConstants.SCALE_CARD_CENTER);
 				//起点から１回大きくなる
 				CardAnimation.AnimInfo middleInfo	= new CardAnimation.AnimInfo(transform.position + targetPos,Quaternion.identity,targetScale);
 				//大きくなったら、縮小
 				CardAnimation.AnimInfo endInfo		= new CardAnimation.AnimInfo(transform.position,Quaternion.identity,targetScale);
-				card.StartRemoveAnimation(startInfo,middleInfo,endInfo,0.5f/m_sceneManager.m_playSpeed,0.5f/m_sceneManager.m_playSpeed,0.5f/m_sceneManager.m_playSpeed,0.5f/m_sceneManager.m_playSpeed,0.5f/m_sceneManager.m_playSpeed);
+				card.StartRemoveAnimation(startInfo,middleInfo,endInfo,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed);
 			}
 			break;
 		}

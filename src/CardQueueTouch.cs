@@ -57,7 +57,7 @@ public class CardQueueTouch : MonoBehaviour, IPointerClickHandler
     {
         // The collider is re-enabled only in OnComplete, about 1.5 s after the call (0.5 s delay
         // plus a 1 s fade).
-        m_spriteRenderer.DOFade(1.0f, 1.0f).SetEase(Ease.OutExpo).SetDelay(CardQueueConstants.TOUCH_DELAY).OnComplete(() => EndAnimationCallback(true));
+        m_spriteRenderer.DOFade(1.0f, CardQueueConstants.TOUCH_DURATION_SHOW).SetEase(Ease.OutExpo).SetDelay(CardQueueConstants.TOUCH_DELAY).OnComplete(() => EndAnimationCallback(true));
     }
 
     public void HideUI()
@@ -65,7 +65,7 @@ public class CardQueueTouch : MonoBehaviour, IPointerClickHandler
         // A fade-in still under way is stopped, so that its OnComplete can't enable the collider
         // again.
         m_spriteRenderer.DOKill();
-        m_spriteRenderer.DOFade(0.0f, 1.5f).SetEase(Ease.OutExpo).SetDelay(CardQueueConstants.TOUCH_DELAY);
+        m_spriteRenderer.DOFade(0.0f, CardQueueConstants.TOUCH_DURATION_FADE).SetEase(Ease.OutExpo).SetDelay(CardQueueConstants.TOUCH_DELAY);
         // The collider is disabled at once, not after the fade, so taps stop immediately while the
         // row is still fading.
         m_collider.enabled = false;
