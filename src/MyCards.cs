@@ -59,7 +59,7 @@ public class MyCards : SingletonMonoBehaviour<MyCards> {
         card.m_location = Card.CardLocation.InMyCards;
 
         // カード位置を手札領域画外へ
-        card.transform.position = new Vector3(-20, 0, 0);
+        card.transform.position = new Vector3(MyCardsConstants.CARD_INIT_OFFSET_X, 0, 0);
 
         //レイヤーを変更
         card.SetOrderInLayer(2);
@@ -118,7 +118,7 @@ public class MyCards : SingletonMonoBehaviour<MyCards> {
         foreach (var card in m_cardList)
         {
             Transform cardTrans = card.Value.transform;
-            cardTrans.DOLocalMove(new Vector3(-9f + (2.0f * index), 0, 0.0f - (3.0f * index)), 0.5f)
+            cardTrans.DOLocalMove(new Vector3(MyCardsConstants.CARD_OFFSET_X + (MyCardsConstants.CARD_INTERVAL_X * index), 0, MyCardsConstants.CARD_OFFSET_Z + (MyCardsConstants.CARD_INTERVAL_Z * index)), 0.5f)
             .SetEase(Ease.OutCubic)
             .OnStart(() => 
             {
@@ -154,14 +154,14 @@ public class MyCards : SingletonMonoBehaviour<MyCards> {
             if (child.name == selectedGameobject.name)
             {
                 // その要素を浮かす
-                child.DOScale(new Vector3(1.5f, 1.5f, 1.0f), 0.5f).SetEase(Ease.OutBack);
-                child.DOLocalMoveY(1.5f, 0.5f).SetEase(Ease.OutBack);
+                child.DOScale(new Vector3(MyCardsConstants.SELECTED_SCALE, MyCardsConstants.SELECTED_SCALE, 1.0f), MyCardsConstants.SELECT_ANIMATION_INTERVAL).SetEase(Ease.OutBack);
+                child.DOLocalMoveY(1.5f, MyCardsConstants.SELECT_ANIMATION_INTERVAL).SetEase(Ease.OutBack);
             }
             else
             {
                 // それ以外を戻す
-                child.DOScale(Vector3.one * 1.0f, 0.5f).SetEase(Ease.OutExpo);
-                child.DOLocalMoveY(0, 0.5f).SetEase(Ease.OutExpo);
+                child.DOScale(Vector3.one * MyCardsConstants.UNSELECTED_SCALE, MyCardsConstants.SELECT_ANIMATION_INTERVAL).SetEase(Ease.OutExpo);
+                child.DOLocalMoveY(MyCardsConstants.UNSELECTED_OFFSET_Y, MyCardsConstants.SELECT_ANIMATION_INTERVAL).SetEase(Ease.OutExpo);
             }
         }
         m_selectedCard = selectedGameobject;
@@ -174,8 +174,8 @@ public class MyCards : SingletonMonoBehaviour<MyCards> {
         if (m_selectedCard)
         {
             // 選択中のカードを戻す
-            m_selectedCard.transform.DOScale(Vector3.one * 1.0f, 0.5f).SetEase(Ease.OutExpo);
-            m_selectedCard.transform.DOLocalMoveY(0, 0.5f).SetEase(Ease.OutExpo);
+            m_selectedCard.transform.DOScale(Vector3.one * MyCardsConstants.UNSELECTED_SCALE, MyCardsConstants.SELECT_ANIMATION_INTERVAL).SetEase(Ease.OutExpo);
+            m_selectedCard.transform.DOLocalMoveY(MyCardsConstants.UNSELECTED_OFFSET_Y, MyCardsConstants.SELECT_ANIMATION_INTERVAL).SetEase(Ease.OutExpo);
             m_selectedCard.GetComponent<TouchCard>().m_isSelected = false;
             m_selectedCard = null;
             // The touch hint returns only when the deselect came from a background tap. Leading a
@@ -192,14 +192,14 @@ public class MyCards : SingletonMonoBehaviour<MyCards> {
     {
         // Moves relative to the current position, so show and hide must alternate or the hand
         // drifts 5 units each time.
-        transform.DOLocalMove(transform.localPosition + (Vector3.up * 5), 0.5f).SetEase(Ease.InOutBack);
+        transform.DOLocalMove(transform.localPosition + (Vector3.up * MyCardsConstants.OFFSET_Y), 0.5f).SetEase(Ease.InOutBack);
         //show touch icon.
         m_touchIcon.ShowIcon();
     }
 
     public void hideMyCards()
     {
-        transform.DOLocalMove(transform.localPosition + (Vector3.down * 5), 0.5f).SetEase(Ease.InOutBack);
+        transform.DOLocalMove(transform.localPosition + (Vector3.down * MyCardsConstants.OFFSET_Y), 0.5f).SetEase(Ease.InOutBack);
         //hide touch icon.
         m_touchIcon.HideIcon();
     }

@@ -18,7 +18,7 @@ public class MyCardsConstants {
 
     public const float UNSELECTED_SCALE = 1.0f;
     /// <summary>
-    /// A selected card grows 1.5 times and rises 2 units. The unselected values restore it.
+    /// A selected card grows 1.5 times. The unselected values restore it.
     /// </summary>
     public const float SELECTED_SCALE = 1.5f;
     public const float UNSELECTED_OFFSET_Y = 0.0f;

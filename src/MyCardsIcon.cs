@@ -42,13 +42,13 @@ public class MyCardsIcon : MonoBehaviour
     /// </summary>
     public void ShowIcon()
     {
-        this.m_iconImage.DOFade(1f, 1f).SetEase(Ease.OutExpo).SetDelay(0.5f);
+        this.m_iconImage.DOFade(1f, MyCardsConstants.ICON_SHOW_INTERVAL).SetEase(Ease.OutExpo).SetDelay(MyCardsConstants.ICON_DELAY);
         m_isShow = true;
     }
 
     public void HideIcon()
     {
-        this.m_iconImage.DOFade(0f, 1.5f).SetEase(Ease.OutExpo).SetDelay(0.5f);
+        this.m_iconImage.DOFade(0f, MyCardsConstants.ICON_FADE_INTERVAL).SetEase(Ease.OutExpo).SetDelay(MyCardsConstants.ICON_DELAY);
         m_isShow = false;
     }
 }
