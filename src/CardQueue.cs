@@ -168,7 +168,7 @@ public class CardQueue : MonoBehaviour
 	{
 		// Five is the row limit; the full row's points are returned and the new card starts the
 		// next row.
-		if(m_cardQueue.Count>=5)		//cardqueueが５枚なら
+		if(m_cardQueue.Count>=Constants.LAYOUT_MAX_CARD)		//cardqueueが５枚なら
 		{
 			return ReplaceByOver(cardObj, playerPosition);
 		}else{
@@ -219,7 +219,7 @@ public class CardQueue : MonoBehaviour
 	{
 		// The line is shown only while the row holds exactly five cards, marking that the next
 		// card will score it.
-		if(m_cardQueue.Count==5)
+		if(m_cardQueue.Count==Constants.LAYOUT_MAX_CARD)
 		{
 			if(!m_lineSpriteRenderer.enabled)
 			{

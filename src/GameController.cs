@@ -226,7 +226,7 @@ public class GameController : MonoBehaviour
             }
 
             // 山札から4枚引いてキューに配置
-            for (int i = 0; i < 4; ++i)
+            for (int i = 0; i < Constants.LAYOUT_NUM; ++i)
             {
                 int cardId = m_deck.drawCard();
                 GameObject gameObject = Instantiate(m_cardObjPrefab);
@@ -448,7 +448,7 @@ public class GameController : MonoBehaviour
             ++m_leadNum;
             // Ten turns end the game. Scores are copied to the SceneManager before the results
             // scene loads.
-            if (m_leadNum == 10)
+            if (m_leadNum == Constants.INITIAL_CARD_NUM)
             {
                 StartCoroutine(DelayMethod(m_waitTimeToScoreLength, () =>
                 {

@@ -15,14 +15,14 @@ public class Layout : MonoBehaviour
         if (!m_cardQueuePrefab)
             Debug.LogError("[Layout] cant find cardQueuePrefab.");
 
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < Constants.LAYOUT_NUM; ++i)
         {
             var cardQueueObj = (GameObject)Instantiate(m_cardQueuePrefab);
             cardQueueObj.name = "CardQueue" + i.ToString();
             cardQueueObj.transform.SetParent(transform);
             // Rows are stacked vertically 9 units apart, starting at y 13.5, with the same x for
             // each.
-            cardQueueObj.transform.localPosition = new Vector3(-12.0f+0*i, 13.5f + -9.0f*i, 0.0f);
+            cardQueueObj.transform.localPosition = new Vector3(LayoutConstants.OFFSET_HORIZONTAL+LayoutConstants.INTERVAL_HORIZONTAL*i, LayoutConstants.OFFSET_VERTICAL + LayoutConstants.INTERVAL_VERTICAL*i, 0.0f);
             cardQueueObj.transform.localScale = Vector3.one;
             m_cardQueues.Add(cardQueueObj.GetComponent<CardQueue>());
         }
@@ -30,7 +30,7 @@ public class Layout : MonoBehaviour
     }
 
     public void Clear() {
-        for(int i = 0; i < 4; i++) {
+        for(int i = 0; i < Constants.LAYOUT_NUM; i++) {
             m_cardQueues[i].DeleteAllCards();
             m_cardQueues[i].UnregisterTouchEvent();
         }
@@ -42,9 +42,9 @@ public class Layout : MonoBehaviour
     /// </summary>
     public void GetMinCardId(out int minCardId, out int minQueueId)
     {
-        minCardId = 104;
+        minCardId = Constants.CARD_NUM;
         minQueueId = -1;
-        for (int i=0; i< 4; ++i)
+        for (int i=0; i< Constants.LAYOUT_NUM; ++i)
         {
             int id = m_cardQueues[i].GetLastCardId();
             if (minCardId > id)
@@ -68,10 +68,10 @@ public class Layout : MonoBehaviour
     */
     private int GetQueueIndexToAdd(GameObject cardObj)
     {
-        int minDiff = 104;      //差分最小値
+        int minDiff = Constants.CARD_NUM;      //差分最小値
         int queueIndex = -1;    //キューの添え字
         //一旦差分の目安を決める
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < Constants.LAYOUT_NUM; ++i)
         {
             Card card = cardObj.GetComponent<Card>();
             int diff = card.ID - m_cardQueues[i].GetLastCardId(); //自分のIDから、キューの最後に置かれてるカードの番号を引く
@@ -89,12 +89,12 @@ public class Layout : MonoBehaviour
 
     public int GetQueueIndexToAdd(int cardId, out int minDiff, out int lastCardId)
     {
-        minDiff = 104;      //差分最小値
+        minDiff = Constants.CARD_NUM;      //差分最小値
         // Stays -1 when no row fits, matching the -1 index result.
         lastCardId = -1;   //最後に置いたIDを記録（ー１の表示バグ対策）
         int queueIndex = -1;    //キューの添え字
         //一旦差分の目安を決める
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < Constants.LAYOUT_NUM; ++i)
         {
             int diff = cardId - m_cardQueues[i].GetLastCardId(); //自分のIDから、キューの最後に置かれてるカードの番号を引く
             if (diff > 0)                   //最後のカード番号より差分が大きいか

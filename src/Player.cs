@@ -88,7 +88,7 @@ public class Player : MonoBehaviour
     {
         ClearMyCards();
 
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < Constants.INITIAL_CARD_NUM; i++)
         {
             int cardId = deck.drawCard();
 
@@ -117,14 +117,14 @@ public class Player : MonoBehaviour
         cardObj.transform.SetParent(this.transform);
         // Moving the card 5 units toward the camera keeps it in front of the table while it
         // travels.
-        cardObj.transform.position += new Vector3(0f, 0f, -5f);
-        var moveTween = cardObj.transform.DOMove(this.transform.position, 0.5f).SetEase(Ease.InOutCubic);
+        cardObj.transform.position += new Vector3(0f, 0f, PlayerConstants.CARD_OFFSET_Z);
+        var moveTween = cardObj.transform.DOMove(this.transform.position, PlayerConstants.ANIMATION_INTERVAL).SetEase(Ease.InOutCubic);
 
         // Turns the card 180 degrees about the Y axis, flipping it over while it moves.
         Quaternion invRot = cardObj.transform.rotation * Quaternion.AngleAxis(180f, Vector3.up);
-        var rotTween = cardObj.transform.DORotate(invRot.eulerAngles, 0.5f, RotateMode.Fast).SetEase(Ease.InOutCubic);
+        var rotTween = cardObj.transform.DORotate(invRot.eulerAngles, PlayerConstants.ANIMATION_INTERVAL, RotateMode.Fast).SetEase(Ease.InOutCubic);
 
-        var scaleTween = cardObj.transform.DOScale(new Vector3(0.7f, 0.7f, 1.0f), 0.5f).SetEase(Ease.InOutCubic).OnStart(() => {
+        var scaleTween = cardObj.transform.DOScale(new Vector3(PlayerConstants.SCALE, PlayerConstants.SCALE, 1.0f), PlayerConstants.ANIMATION_INTERVAL).SetEase(Ease.InOutCubic).OnStart(() => {
             cardObj.GetComponent<Card>().startTween();
         }).OnComplete(()=>{
             cardObj.GetComponent<Card>().endTween();

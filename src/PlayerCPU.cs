@@ -48,12 +48,12 @@ public class PlayerCPU : MonoBehaviour
                 {
                     // Only applies to last cards above 94; a last card of 104 gives (5 - 0) * 2 =
                     // 10, 100 gives (5 - 4) * 2 = 2.
-                    tmpCandidateScore += (5 - (104 - this.lastCardId)) * 2;
+                    tmpCandidateScore += (5 - (Constants.CARD_NUM - this.lastCardId)) * 2;
                 }
                 else if (this.lastCardId > 94)
                 {
                     // For 95 to 99 the result is zero or negative: 99 gives 0, 95 gives -4.
-                    tmpCandidateScore += (5 - (104 - this.lastCardId)) * 1;
+                    tmpCandidateScore += (5 - (Constants.CARD_NUM - this.lastCardId)) * 1;
                 }
 
                 // how to select diff
@@ -87,7 +87,7 @@ public class PlayerCPU : MonoBehaviour
                 }
 
                 // how to select queueIndex
-                if (this.queueLength == 5)
+                if (this.queueLength == Constants.LAYOUT_MAX_CARD)
                 {
                     // A row that already has 5 cards gets -1000, which can never beat the starting
                     // best of -100.
@@ -168,11 +168,11 @@ public class PlayerCPU : MonoBehaviour
         m_level = level;
 
         // CPUを横に並べたときのレイアウトを計算する
-        float playerWidth = 18.2f / cpuNum;
+        float playerWidth = PlayerConstants.CPU_AREA_SIZE / cpuNum;
         this.transform.localPosition = new Vector3(
-            -5.6f + playerWidth / 2f + playerWidth * id,
+            PlayerConstants.CPU_CENTER_OFFSET_X + playerWidth / 2f + playerWidth * id,
             0f,
-            -10f
+            PlayerConstants.CPU_OFFSET_Z
             );
         this.transform.transform.localScale = Vector3.one;
 
@@ -198,7 +198,7 @@ public class PlayerCPU : MonoBehaviour
     {
         ClearMyCards();
 
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < Constants.INITIAL_CARD_NUM; i++)
         {
             int cardId = deck.drawCard();
             m_cardList.Add(cardId);
@@ -217,13 +217,13 @@ public class PlayerCPU : MonoBehaviour
         card.Initialize(cardId);
 
         cardObj.transform.SetParent(this.transform);
-        cardObj.transform.position += new Vector3(0f, 0f, -5f);
+        cardObj.transform.position += new Vector3(0f, 0f, PlayerConstants.CARD_OFFSET_Z);
         // The card starts 10 units above the CPU, flipped 180 degrees, then moves to the CPU
         // position while shrinking.
         cardObj.transform.localPosition = Vector3.up * 10f;
         cardObj.transform.localRotation = Quaternion.AngleAxis(180f, Vector3.up);
-        var moveTween = cardObj.transform.DOMove(this.transform.position, 0.5f).SetEase(Ease.InOutCubic);
-        var scaleTween = cardObj.transform.DOScale(new Vector3(0.7f, 0.7f, 1.0f), 0.5f).SetEase(Ease.InOutCubic)
+        var moveTween = cardObj.transform.DOMove(this.transform.position, PlayerConstants.ANIMATION_INTERVAL).SetEase(Ease.InOutCubic);
+        var scaleTween = cardObj.transform.DOScale(new Vector3(PlayerConstants.SCALE, PlayerConstants.SCALE, 1.0f), PlayerConstants.ANIMATION_INTERVAL).SetEase(Ease.InOutCubic)
         .OnStart(() => {
             cardObj.GetComponent<Card>().startTween();
         })
@@ -394,7 +394,7 @@ public class PlayerCPU : MonoBehaviour
     int getClosestCardIndex(Layout layout, out int candidateCardIndex)
     {
         // 104 means no match; candidateCardIndex then stays -1.
-        int minDiff = 104;
+        int minDiff = Constants.CARD_NUM;
         candidateCardIndex = -1;
 
         for (int i = 0; i < layout.m_cardQueues.Count; i++)
@@ -422,7 +422,7 @@ public class PlayerCPU : MonoBehaviour
     int getClosestCardIndex(int cardId, out int candidateCardIndex)
     {
         candidateCardIndex = -1;
-        int minDiff = 104;
+        int minDiff = Constants.CARD_NUM;
 
         if (m_cardList.Count == 0)
         {
