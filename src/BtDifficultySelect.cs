@@ -18,7 +18,7 @@ public class BtDifficultySelect : MonoBehaviour
 		// is only logged.
 		Image[] tempList = transform.FindChild("LevelList").GetComponentsInChildren<Image>();
 		m_levelList = tempList;
-		if(m_levelList.Length != 3)
+		if(m_levelList.Length != SceneConstants.MAX_LEVEL_NUM)
 		{
 			Debug.LogError("level length is error.");
 		}
@@ -33,10 +33,10 @@ public class BtDifficultySelect : MonoBehaviour
 	{
 		// Cycles 1, 2, 3, 1: the modulo gives 0 after 3, which is then mapped back to 3, so
 		// difficulty never rests at 0.
-		m_sceneManager.m_difficulty = (m_sceneManager.m_difficulty+1)%3;
+		m_sceneManager.m_difficulty = (m_sceneManager.m_difficulty+1)%SceneConstants.MAX_LEVEL_NUM;
 		if(m_sceneManager.m_difficulty == 0)
 		{
-			m_sceneManager.m_difficulty = 3;
+			m_sceneManager.m_difficulty = SceneConstants.MAX_LEVEL_NUM;
 		}
 		UpdateList();
 	}

@@ -17,7 +17,7 @@ public class BtOpponentsSelect : MonoBehaviour
 		Image[] tempList = transform.FindChild("OpponentsList").GetComponentsInChildren<Image>();
 		m_opponentsList = tempList;
 		// Four icons are expected, one per possible opponent; a mismatch is only logged.
-		if(m_opponentsList.Length != 4)
+		if(m_opponentsList.Length != SceneConstants.MAX_OPPONENTS_NUM)
 		{
 			Debug.LogError("opponents length is error.");
 		}
@@ -32,10 +32,10 @@ public class BtOpponentsSelect : MonoBehaviour
 	{
 		// Cycles 1, 2, 3, 4, 1: a result of 0 after 4 is turned back into 4, so there is always at
 		// least one opponent.
-		m_sceneManager.OpponentsNum = (m_sceneManager.OpponentsNum+1)%4;
+		m_sceneManager.OpponentsNum = (m_sceneManager.OpponentsNum+1)%SceneConstants.MAX_OPPONENTS_NUM;
 		if(m_sceneManager.OpponentsNum == 0)
 		{
-			m_sceneManager.OpponentsNum = 4;
+			m_sceneManager.OpponentsNum = SceneConstants.MAX_OPPONENTS_NUM;
 		}
 		UpdateList();
 	}

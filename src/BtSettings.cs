@@ -28,7 +28,7 @@ public class BtSettings : MonoBehaviour
 			Debug.LogError("[Error] Settings: no closeBt.");
 		}
 		m_speedList = m_speedBt.transform.FindChild("LevelList").GetComponentsInChildren<Image>();
-		if(m_speedList.Length != 3)
+		if(m_speedList.Length != SceneConstants.MAX_SPEED_NUM)
 		{
 			Debug.LogError("speed length is error.");
 		}
@@ -53,10 +53,10 @@ public class BtSettings : MonoBehaviour
 		// The speed is truncated to an int before stepping, so it cycles 1, 2, 3, 1; a 0 result
 		// after 3 becomes 3. Animation times elsewhere divide by this value, so it must never be
 		// left at 0.
-		m_sceneManager.m_playSpeed = ((int)m_sceneManager.m_playSpeed+1)%3;
+		m_sceneManager.m_playSpeed = ((int)m_sceneManager.m_playSpeed+1)%SceneConstants.MAX_SPEED_NUM;
 		if(m_sceneManager.m_playSpeed == 0.0f)
 		{
-			m_sceneManager.m_playSpeed = 3.0f;
+			m_sceneManager.m_playSpeed = SceneConstants.MAX_SPEED_NUM;
 		}
 		UpdateSpeedIcon();
 		// Written to PlayerPrefs on every change so the chosen speed persists across sessions.

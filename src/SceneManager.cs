@@ -139,7 +139,7 @@ public class SceneManager : SingletonMonoBehaviour<SceneManager>{
 			});
 
 			// resultが表示出来ていることを確認しててから
-			StartCoroutine(DelayMethod(3.0f, () => {
+			StartCoroutine(DelayMethod(SceneConstants.CHECK_ACHIVEMENT_DELAY_TIME, () => {
 				CheckAchivement();
 			}));
 			break;
@@ -167,7 +167,7 @@ public class SceneManager : SingletonMonoBehaviour<SceneManager>{
 
 		// This is set before loading so OnLevelWasLoaded sees the new scene.
 		m_scene = newScene;
-		m_fadeManager.LoadLevel ((int)newScene, 0.5f);
+		m_fadeManager.LoadLevel ((int)newScene, SceneConstants.FADE_INTERVAL);
 	}
 
 	/// <summary>

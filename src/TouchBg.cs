@@ -18,7 +18,7 @@ public class TouchBg : MonoBehaviour, IPointerClickHandler {
 		// Offsetting by minus its own position centers the 5×5 box on the world origin when
 		// unscaled.
 		m_collider.offset =	new Vector2 (-transform.position.x, -transform.position.y);
-		m_collider.size = new Vector2 (5, 5);
+		m_collider.size = new Vector2 (TouchConstants.BG_TOUCH_SIZE_WIDTH, TouchConstants.BG_TOUCH_SIZE_HEIGHT);
 
 		m_spriteRenderer = GetComponent<SpriteRenderer>();
 		// The background starts invisible. showBg fades it to 0.7 alpha over 0.5 s.
@@ -39,10 +39,10 @@ public class TouchBg : MonoBehaviour, IPointerClickHandler {
 
 	public void showBg(){
 		m_collider.enabled = true;
-		m_spriteRenderer.material.DOFade (0.7f, 0.5f);
+		m_spriteRenderer.material.DOFade (TouchConstants.BG_ALPHA_COLOR, TouchConstants.BG_ANIMATION_INTERVAL);
 	}
 	public void hideBg(){
-		m_spriteRenderer.material.DOFade (0f, 0.5f);
+		m_spriteRenderer.material.DOFade (0f, TouchConstants.BG_ANIMATION_INTERVAL);
 		// The collider turns off at once, so taps pass through while the background fades out.
 		m_collider.enabled = false;
 	}

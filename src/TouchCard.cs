@@ -21,7 +21,7 @@ public class TouchCard : MonoBehaviour, IPointerClickHandler, IBeginDragHandler,
 		m_card = GetComponent<Card> ();
 
 		// One eighth of the screen height, e.g. 240 px on a 1920 px screen.
-		m_swipThresh = Screen.height * 1.0f / 8.0f;
+		m_swipThresh = Screen.height * TouchConstants.CARD_SWIPE_THRESH_RATE;
 	}
 
 	public void OnPointerClick(PointerEventData eventData){
@@ -37,7 +37,7 @@ public class TouchCard : MonoBehaviour, IPointerClickHandler, IBeginDragHandler,
 	public void OnDrag(PointerEventData eventData){
 		if (m_isSelected) {
 			// At most 11 entries are kept. Each is the step since the previous drag event.
-			if (m_posQueue.Count > 10) {
+			if (m_posQueue.Count > TouchConstants.CARD_QUEUE_SIZE) {
 				m_posQueue.Dequeue ();
 			}
 			m_posQueue.Enqueue (eventData.position - m_prevPosition);

@@ -11,7 +11,7 @@ public class TouchConstants {
     /// The background touch area is square, 5 by 5.
     /// </summary>
     public const float BG_TOUCH_SIZE_WIDTH = 5.0f;
-    public const float BG_TOUCH_SIZE_HIEHGT = 5.0f;
+    public const float BG_TOUCH_SIZE_HEIGHT = 5.0f;
     public const float BG_ALPHA_COLOR = 0.7f;
     public const float BG_ANIMATION_INTERVAL = 0.5f;
 }

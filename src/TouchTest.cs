@@ -12,7 +12,7 @@ public class TouchTest : MonoBehaviour, IPointerClickHandler, IEventSystemHandle
     public Text m_text;
 
     Queue<Vector2> m_posQueue = new Queue<Vector2>();
-    int m_queueSize = 10;
+    int m_queueSize = TouchConstants.CARD_QUEUE_SIZE;
 
     Vector2 m_prevPosition = Vector2.zero;
 

@@ -12,7 +12,7 @@ public class UIMove : MonoBehaviour {
 	//上下左右どっちから出現するか dire:direction
 	public float m_verticalDir = 1;	
 	public float m_horizontalDir = 1;
-	public float m_delay = 2;
+	public float m_delay = UIConstants.MOVE_DELAY;
 	public Ease m_ease = Ease.OutBounce;
 
 	void Start () {
@@ -24,6 +24,6 @@ public class UIMove : MonoBehaviour {
 		// The panel starts one anchor span away in each direction. For example, a full-width panel
 		// with m_horizontalDir 1 starts one screen width to the right, then slides home over 2 s.
 		rt.anchoredPosition = new Vector2 (width * m_horizontalDir, height * m_verticalDir);
-		rt.DOAnchorPos(new Vector2 (0, 0), 2, false).SetDelay(m_delay).SetEase(m_ease);
+		rt.DOAnchorPos(new Vector2 (0, 0), UIConstants.MOVE_INTERVAL, false).SetDelay(m_delay).SetEase(m_ease);
 	}
 }

@@ -48,11 +48,11 @@ public class UINotation : MonoBehaviour {
 
 		float width = (rt.anchorMax.x - rt.anchorMin.x) * Screen.width;
 		rt.anchoredPosition = new Vector2 (width * m_horizontalDir, 0);
-		rt.DOAnchorPos(new Vector2 (0, 0), 1, false).SetDelay(delayTime).SetEase(m_easeIn);
+		rt.DOAnchorPos(new Vector2 (0, 0), UIConstants.MOVE_NOTION_INTERVAL, false).SetDelay(delayTime).SetEase(m_easeIn);
 		// This starts 1.5 s after the slide-in's delay, which leaves 0.5 s of rest after the 1 s
 		// slide-in. It ends by destroying this object.
-		rt.DOAnchorPos (new Vector2 (width * -m_horizontalDir, 0), 1.0f, false)
-			.SetDelay (delayTime + 1 + 0.5f)
+		rt.DOAnchorPos (new Vector2 (width * -m_horizontalDir, 0), UIConstants.MOVE_NOTION_INTERVAL, false)
+			.SetDelay (delayTime + UIConstants.MOVE_NOTION_INTERVAL + UIConstants.MOVE_NOTION_KEEP_INTERVAL)
 			.SetEase (m_easeOut)
 			.OnComplete(EndTween);	// ここでUIを削除する
 	}

@@ -50,16 +50,16 @@ public class UIPlayer : MonoBehaviour {
 
 			RectTransform scoreTrans = m_icon.GetComponent<RectTransform> ();
 			scoreTrans.DOShakeAnchorPos (
-				1,
-				new Vector2 (5, 5), // 振動幅
+				UIConstants.PLAYER_SHAKE_INTERVAL,
+				new Vector2 (UIConstants.PLAYER_SHAKE_STRENGTH, UIConstants.PLAYER_SHAKE_STRENGTH), // 振動幅
 				10,					// 振動回数
 				90					// 振動方向:90で縦揺れ
 			);
 
 			RectTransform iconTrans = m_scoreText.GetComponent<RectTransform> ();
 			iconTrans.DOShakeAnchorPos (
-				1,
-				new Vector2 (5, 5), // 振動幅
+				UIConstants.PLAYER_SHAKE_INTERVAL,
+				new Vector2 (UIConstants.PLAYER_SHAKE_STRENGTH, UIConstants.PLAYER_SHAKE_STRENGTH), // 振動幅
 				10,					// 振動回数
 				90					// 振動方向:90で縦揺れ
 			);
