@@ -130,12 +130,11 @@ public class CardSprite : MonoBehaviour {
         var point = (int)Constants.GetPoint(cardId);
         char[] numList;
 
-        // Cards 6, 9, 66 and 99 get an extra 'd' glyph with its own sprite. These labels follow
-        // Point3's value, so changing it changes which cards match.
+        // Cards 6, 9, 66 and 99 get an extra 'd' glyph with its own sprite.
         switch (cardId)
         {
-            case (int)Constants.CardPoint.Point3 * 2:
-            case (int)Constants.CardPoint.Point3 * 3:
+            case 6:
+            case 9:
             case 66:
             case 99:
                 numList = (cardId.ToString() + "d").ToCharArray();

@@ -19,12 +19,11 @@ public class Constants
 
     /// <summary>
     /// The order of the tests matters. For example, 50 gives 3, 55 gives 7, 45 gives 2, 44 gives 5,
-    /// and anything else gives 1. The first test divides by INITIAL_CARD_NUM, so changing the hand
-    /// size changes the scoring.
+    /// and anything else gives 1.
     /// </summary>
     public static CardPoint GetPoint(int cardIndex)
     {
-        if (cardIndex % INITIAL_CARD_NUM == 0)
+        if (cardIndex % 10 == 0)
         {
             return CardPoint.Point3;
         }
