@@ -16,8 +16,7 @@ public class BtDifficultySelect : MonoBehaviour
 		}
 		// Expects exactly three images under LevelList, one per difficulty step; a different count
 		// is only logged.
-		Image[] tempList = transform.FindChild("LevelList").GetComponentsInChildren<Image>();
-		m_levelList = tempList;
+		m_levelList = transform.FindChild("LevelList").GetComponentsInChildren<Image>();
 		if(m_levelList.Length != SceneConstants.MAX_LEVEL_NUM)
 		{
 			Debug.LogError("level length is error.");

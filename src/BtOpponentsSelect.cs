@@ -14,8 +14,7 @@ public class BtOpponentsSelect : MonoBehaviour
 			Debug.Log("cant find sceneManager.");
 		}
 		m_sceneManager = SingletonMonoBehaviour<SceneManager>.Instance;
-		Image[] tempList = transform.FindChild("OpponentsList").GetComponentsInChildren<Image>();
-		m_opponentsList = tempList;
+		m_opponentsList = transform.FindChild("OpponentsList").GetComponentsInChildren<Image>();
 		// Four icons are expected, one per possible opponent; a mismatch is only logged.
 		if(m_opponentsList.Length != SceneConstants.MAX_OPPONENTS_NUM)
 		{

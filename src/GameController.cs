@@ -102,7 +102,7 @@ public class GameController : MonoBehaviour
         if (!SingletonMonoBehaviour<SceneManager>.Instance)
         {
             // m_sceneManagerPrefabを元にSceneManagerを生成
-            var sceneManagerObj = (GameObject)Instantiate(m_sceneManagerPrefab);
+            var sceneManagerObj = Instantiate(m_sceneManagerPrefab);
             sceneManagerObj.name = "SceneManager";
             // Only runs when the game scene is started directly, so a SceneManager exists even
             // without the title flow.
@@ -183,7 +183,7 @@ public class GameController : MonoBehaviour
         m_player.Init("プレイヤー", m_sceneManager.getPlayerColor());
         var playerControllerTrans = m_player.transform.parent;
         for(int i = 0; i < m_sceneManager.OpponentsNum; i++) {
-            var playerCpuObj = (GameObject)Instantiate(m_playerCpuPrefab);
+            var playerCpuObj = Instantiate(m_playerCpuPrefab);
             playerCpuObj.transform.SetParent(playerControllerTrans);
             var playerCpu = playerCpuObj.GetComponent<PlayerCPU>();
             playerCpu.Init(i, m_sceneManager.m_difficulty, m_sceneManager.OpponentsNum, m_sceneManager.getOpponentsColor(i));
@@ -241,7 +241,7 @@ public class GameController : MonoBehaviour
             m_player.showMyCards();
 
             //通知
-            var notation = (GameObject)Instantiate(m_notationPrefab);
+            var notation = Instantiate(m_notationPrefab);
             // LangNum is only a placeholder here; the next line always picks Jp or En.
             var lang = LocalizationData.Lang.LangNum;
             if (Application.systemLanguage == SystemLanguage.Japanese) { lang = LocalizationData.Lang.Jp; }
@@ -348,18 +348,17 @@ public class GameController : MonoBehaviour
     {
         foreach (var card in m_playerLeadCardsObjList)
         {
-            Card local = card;
             // Adds a 180° turn about the Y axis to the current rotation, which flips each card
             // face up in 0.5 seconds. startTween and endTween mark it busy for the wait state.
-            local.transform.DORotate((local.transform.rotation * Quaternion.AngleAxis(180, Vector3.up)).eulerAngles, 0.5f, RotateMode.Fast)
+            card.transform.DORotate((card.transform.rotation * Quaternion.AngleAxis(180, Vector3.up)).eulerAngles, 0.5f, RotateMode.Fast)
             .SetEase(Ease.InOutQuad)
             .OnStart(() =>
             {
-                local.startTween();
+                card.startTween();
             })
             .OnComplete(() =>
             {
-                local.endTween();
+                card.endTween();
             });
         }
         m_state = PlayState.WaitOpenCard;
@@ -462,7 +461,7 @@ public class GameController : MonoBehaviour
                 m_state = PlayState.GameEnd;
 
                 //ゲーム終わりの通知
-                var notation = (GameObject)Instantiate(m_notationPrefab);
+                var notation = Instantiate(m_notationPrefab);
                 var lang = LocalizationData.Lang.LangNum;
                 if (Application.systemLanguage == SystemLanguage.Japanese) { lang = LocalizationData.Lang.Jp; }
                 else { lang = LocalizationData.Lang.En; }
@@ -483,7 +482,7 @@ public class GameController : MonoBehaviour
                 m_layout.ShowLine();
 
                 //ターン通知
-                var notation = (GameObject)Instantiate(m_notationPrefab);
+                var notation = Instantiate(m_notationPrefab);
                 var lang = LocalizationData.Lang.LangNum;
                 if (Application.systemLanguage == SystemLanguage.Japanese) { lang = LocalizationData.Lang.Jp; }
                 else { lang = LocalizationData.Lang.En; }

@@ -17,7 +17,7 @@ public class Layout : MonoBehaviour
 
         for (int i = 0; i < Constants.LAYOUT_NUM; ++i)
         {
-            var cardQueueObj = (GameObject)Instantiate(m_cardQueuePrefab);
+            var cardQueueObj = Instantiate(m_cardQueuePrefab);
             cardQueueObj.name = "CardQueue" + i.ToString();
             cardQueueObj.transform.SetParent(transform);
             // Rows are stacked vertically 9 units apart, starting at y 13.5, with the same x for
@@ -133,8 +133,7 @@ public class Layout : MonoBehaviour
 
     public int ReplaceCardQueue(int queueIndex, GameObject cardObj, Vector3 playerPosition)
     {
-        int point = m_cardQueues[queueIndex].ReplaceBySelect(cardObj, playerPosition);
-        return point;
+        return m_cardQueues[queueIndex].ReplaceBySelect(cardObj, playerPosition);
     }
 
     public void RegisterTouchEvent(Player player, UnityEngine.Events.UnityAction callback)

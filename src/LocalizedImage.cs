@@ -20,7 +20,6 @@ public class LocalizedImage : MonoBehaviour {
             Debug.LogError("no text.");
             return;
         }
-        var renderer = GetComponent<SpriteRenderer>();
         // Changes the field itself, so a second Start would append "_en" again.
         if (Application.systemLanguage != SystemLanguage.Japanese) { m_imgFilePath = m_imgFilePath + "_en"; }
         m_img.sprite = Resources.Load<Sprite>(m_imgFilePath);

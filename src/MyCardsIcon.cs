@@ -12,10 +12,9 @@ public class MyCardsIcon : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        string fullPath;
         // The sprite is loaded from Resources under "IconImgs/<iconImgFileName>_jp" when the
         // system language is Japanese and "_en" otherwise, so both files must exist.
-        fullPath = "IconImgs/" + this.iconImgFileName;
+        string fullPath = "IconImgs/" + this.iconImgFileName;
         if (Application.systemLanguage == SystemLanguage.Japanese)
         {
             fullPath = fullPath + "_jp";
@@ -32,9 +31,8 @@ public class MyCardsIcon : MonoBehaviour
             Debug.LogError("no icon img.");
         }
         // The icon starts fully transparent and only appears through ShowIcon's fade.
-        var _color = this.m_iconImage.color;
-        _color = new Color(_color.r, _color.g, _color.b, 0f);
-        this.m_iconImage.color = _color; 
+        var color = this.m_iconImage.color;
+        this.m_iconImage.color = new Color(color.r, color.g, color.b, 0f);
     }
 
     /// <summary>

@@ -92,7 +92,7 @@ public class Player : MonoBehaviour
         {
             int cardId = deck.drawCard();
 
-            GameObject cardObj = Instantiate(cardObjPrefab) as GameObject;
+            GameObject cardObj = Instantiate(cardObjPrefab);
             Card card = cardObj.GetComponent<Card>();
             card.Initialize(cardId);
             m_myCards.AddCard(cardObj);
@@ -118,13 +118,13 @@ public class Player : MonoBehaviour
         // Moving the card 5 units toward the camera keeps it in front of the table while it
         // travels.
         cardObj.transform.position += new Vector3(0f, 0f, PlayerConstants.CARD_OFFSET_Z);
-        var moveTween = cardObj.transform.DOMove(this.transform.position, PlayerConstants.ANIMATION_INTERVAL).SetEase(Ease.InOutCubic);
+        cardObj.transform.DOMove(this.transform.position, PlayerConstants.ANIMATION_INTERVAL).SetEase(Ease.InOutCubic);
 
         // Turns the card 180 degrees about the Y axis, flipping it over while it moves.
         Quaternion invRot = cardObj.transform.rotation * Quaternion.AngleAxis(180f, Vector3.up);
-        var rotTween = cardObj.transform.DORotate(invRot.eulerAngles, PlayerConstants.ANIMATION_INTERVAL, RotateMode.Fast).SetEase(Ease.InOutCubic);
+        cardObj.transform.DORotate(invRot.eulerAngles, PlayerConstants.ANIMATION_INTERVAL, RotateMode.Fast).SetEase(Ease.InOutCubic);
 
-        var scaleTween = cardObj.transform.DOScale(new Vector3(PlayerConstants.SCALE, PlayerConstants.SCALE, 1.0f), PlayerConstants.ANIMATION_INTERVAL).SetEase(Ease.InOutCubic).OnStart(() => {
+        cardObj.transform.DOScale(new Vector3(PlayerConstants.SCALE, PlayerConstants.SCALE, 1.0f), PlayerConstants.ANIMATION_INTERVAL).SetEase(Ease.InOutCubic).OnStart(() => {
             cardObj.GetComponent<Card>().startTween();
         }).OnComplete(()=>{
             cardObj.GetComponent<Card>().endTween();

@@ -174,7 +174,7 @@ public class PlayerCPU : MonoBehaviour
             0f,
             PlayerConstants.CPU_OFFSET_Z
             );
-        this.transform.transform.localScale = Vector3.one;
+        this.transform.localScale = Vector3.one;
 
         m_initialized = true;
     }
@@ -212,7 +212,7 @@ public class PlayerCPU : MonoBehaviour
         int cardIndex = SelectLeadCard(layout);
         int cardId = m_cardList[cardIndex];
 
-        GameObject cardObj = Instantiate(cardObjectPrefab) as GameObject;
+        GameObject cardObj = Instantiate(cardObjectPrefab);
         Card card = cardObj.GetComponent<Card>();
         card.Initialize(cardId);
 
@@ -222,8 +222,8 @@ public class PlayerCPU : MonoBehaviour
         // position while shrinking.
         cardObj.transform.localPosition = Vector3.up * 10f;
         cardObj.transform.localRotation = Quaternion.AngleAxis(180f, Vector3.up);
-        var moveTween = cardObj.transform.DOMove(this.transform.position, PlayerConstants.ANIMATION_INTERVAL).SetEase(Ease.InOutCubic);
-        var scaleTween = cardObj.transform.DOScale(new Vector3(PlayerConstants.SCALE, PlayerConstants.SCALE, 1.0f), PlayerConstants.ANIMATION_INTERVAL).SetEase(Ease.InOutCubic)
+        cardObj.transform.DOMove(this.transform.position, PlayerConstants.ANIMATION_INTERVAL).SetEase(Ease.InOutCubic);
+        cardObj.transform.DOScale(new Vector3(PlayerConstants.SCALE, PlayerConstants.SCALE, 1.0f), PlayerConstants.ANIMATION_INTERVAL).SetEase(Ease.InOutCubic)
         .OnStart(() => {
             cardObj.GetComponent<Card>().startTween();
         })
@@ -277,8 +277,6 @@ public class PlayerCPU : MonoBehaviour
                 int maxCandidateScore = -100;
                 CandidateInfo maxScoreCandidate = new CandidateInfo { cardIndex = -1 };
                 
-                List<CandidateInfo> candidateList = new List<CandidateInfo>();
-
                 for (int i = 0; i < m_cardList.Count; i++)
                 {
                     CandidateInfo cand = getCandidateInfo(layout, i);
@@ -289,7 +287,6 @@ public class PlayerCPU : MonoBehaviour
                         maxScoreCandidate = cand;
                         maxCandidateScore = cand.candidateScore;
                     }
-                    candidateList.Add(cand);
                 }
 
                 // With no candidate above -100 the lowest card is played.
@@ -311,8 +308,6 @@ public class PlayerCPU : MonoBehaviour
                 int maxCandidateScoreL3 = -100;
                 CandidateInfo maxScoreCandidateL3 = new CandidateInfo { cardIndex = -1 };
 
-                List<CandidateInfo> candidateListL3 = new List<CandidateInfo>();
-
                 for (int i = 0; i < m_cardList.Count; i++)
                 {
                     CandidateInfo cand = getCandidateInfo(layout, i);
@@ -323,7 +318,6 @@ public class PlayerCPU : MonoBehaviour
                         maxScoreCandidateL3 = cand;
                         maxCandidateScoreL3 = cand.candidateScore;
                     }
-                    candidateListL3.Add(cand);
                 }
                 if (maxScoreCandidateL3.cardIndex < 0)
                 {
@@ -337,7 +331,6 @@ public class PlayerCPU : MonoBehaviour
                 // lv3固有
                 if (maxScoreCandidateL3.candidateScore < 10)
                 {
-                    int _;
                     int minimumQueuePoint = getMinimumCardQueue(layout, out _);
                     if(minimumQueuePoint < 5)
                     {
@@ -346,7 +339,6 @@ public class PlayerCPU : MonoBehaviour
                 }
                 else if (maxScoreCandidateL3.candidateScore < 15)
                 {
-                    int _;
                     int minimumQueuePoint = getMinimumCardQueue(layout, out _);
                     if (minimumQueuePoint < 3)
                     {

@@ -73,7 +73,7 @@ public class UIScoreList : MonoBehaviour {
 	}
 
 	GameObject AddScore(string name, Color iconColor, int score){
-		GameObject obj = Instantiate (m_scoreObjPrefab) as GameObject;
+		GameObject obj = Instantiate (m_scoreObjPrefab);
 		obj.name = "Score_" + m_scoreList.Count;
 		obj.transform.SetParent (transform);	// この要素の下に置く
 
