@@ -9,7 +9,7 @@ public class CardSprite : MonoBehaviour {
 
     public GameObject m_spritePrefab;
 
-    SpriteRenderer m_backRendrerer;
+    SpriteRenderer m_backRenderer;
 
     /// <summary>
     /// SubTextLayoutNum is a count and is never a layout.
@@ -48,11 +48,11 @@ public class CardSprite : MonoBehaviour {
         }
 
         // 裏面テキストのソートオーダー処理
-        if (m_backRendrerer != null)
+        if (m_backRenderer != null)
         {
             // With the parent turned between 90 and 270 degrees, the back is drawn at order 2,
             // above the face text.
-            m_backRendrerer.sortingOrder = isReverseVertical ? 2 : 1;
+            m_backRenderer.sortingOrder = isReverseVertical ? 2 : 1;
         }
 
         if (!isReverseVertical && !isReverseHorizontal)
@@ -155,13 +155,13 @@ public class CardSprite : MonoBehaviour {
             mainNums.Add("CardTextures/MainNum/num" + point + "_" + numList[i]);
         }
 
-        SpriteRenderer rendrerer = GetComponent<SpriteRenderer>();      
+        SpriteRenderer renderer = GetComponent<SpriteRenderer>();      
 
         // バックグラウンド画像読み込み
-        rendrerer.sprite = Resources.Load<Sprite>(bgPath);
+        renderer.sprite = Resources.Load<Sprite>(bgPath);
 
         // テキストのオブジェクトプール生成
-        m_backRendrerer = transform.parent.FindChild("back").GetComponent<SpriteRenderer>();
+        m_backRenderer = transform.parent.FindChild("back").GetComponent<SpriteRenderer>();
 
         var lbtm = transform.FindChild("lbtm").transform;
         var ltop = transform.FindChild("ltop").transform;

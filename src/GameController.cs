@@ -54,7 +54,7 @@ public class GameController : MonoBehaviour
     /// Index into the sorted lead list, not a player id. It is reset to 0 once cards are open and
     /// to -1 between turns.
     /// </summary>
-    private int m_nextLayoutCardId = -1;                    //次に場札に追加するカード番号(PlayerId) これによって、どのプレイヤーがどのカードをリードしてきたか参照する
+    private int m_nextLayoutCardIndex = -1;                    //次に場札に追加するカード番号(PlayerId) これによって、どのプレイヤーがどのカードをリードしてきたか参照する
     private int m_addPoint;
 
     public GameObject m_sceneManagerPrefab;
@@ -229,11 +229,11 @@ public class GameController : MonoBehaviour
             for (int i = 0; i < Constants.LAYOUT_NUM; ++i)
             {
                 int cardId = m_deck.drawCard();
-                GameObject gameObject = Instantiate(m_cardObjPrefab);
-                gameObject.transform.position = new Vector3(-20.0f, 0.0f, 0.0f);
-                Card card = gameObject.GetComponent<Card>();
+                GameObject cardObj = Instantiate(m_cardObjPrefab);
+                cardObj.transform.position = new Vector3(-20.0f, 0.0f, 0.0f);
+                Card card = cardObj.GetComponent<Card>();
                 card.Initialize(cardId);
-                m_layout.AddCard(i, gameObject);
+                m_layout.AddCard(i, cardObj);
             }
 
             m_dealed = true;
@@ -331,13 +331,13 @@ public class GameController : MonoBehaviour
     //リードしたカードの移動が終わるのを待つ
     private void WaitToEndMovingLeadCard()
     {
-        bool bIsMoving = true;
+        bool bIsStopped = true;
         foreach (var card in m_playerLeadCardsObjList)
         {
-            bIsMoving = bIsMoving && !card.isTween();
+            bIsStopped = bIsStopped && !card.isTween();
         }
 
-        if (bIsMoving == true)
+        if (bIsStopped == true)
         {
             m_state = PlayState.OpenCard;
         }
@@ -367,19 +367,19 @@ public class GameController : MonoBehaviour
     //カードの公開が終わるのを待つ
     private void WaitToEndOpenCard()
     {
-        bool bIsMoving = true;
+        bool bIsStopped = true;
         foreach (var card in m_playerLeadCardsObjList)
         {
-            bIsMoving = bIsMoving && !card.isTween();
+            bIsStopped = bIsStopped && !card.isTween();
         }
 
-        if (bIsMoving == true)
+        if (bIsStopped == true)
         {
             // Placement starts from the lowest card, at index 0 of the sorted lead list.
-            m_nextLayoutCardId = 0;
+            m_nextLayoutCardIndex = 0;
             // Only the lowest card can need a replace, so the human is asked only when their card
             // is at index 0. A CPU picks its row later in LayoutCard.
-            if (m_replaceQueue && m_playerLeadCardsList.Values[m_nextLayoutCardId] == 0)
+            if (m_replaceQueue && m_playerLeadCardsList.Values[m_nextLayoutCardIndex] == 0)
             {
                 //プレイヤーがキューを選択する
                 m_state = PlayState.SelectQueue;
@@ -409,7 +409,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     private void WaitToEndLayout()
     {
-        int id = m_playerLeadCardsList.Values[m_nextLayoutCardId];
+        int id = m_playerLeadCardsList.Values[m_nextLayoutCardIndex];
         GameObject card = (id == 0) ? m_player.LeadCardObject() : m_playerCpuList[id - 1].LeadCardObject;
         bool bIsAnimating = card.GetComponent<Card>().IsAnimating();
         if (bIsAnimating)
@@ -417,7 +417,7 @@ public class GameController : MonoBehaviour
             return;
         }
 
-        int nextPlayerId = m_playerLeadCardsList.Values[m_nextLayoutCardId];
+        int nextPlayerId = m_playerLeadCardsList.Values[m_nextLayoutCardIndex];
         if(nextPlayerId == 0) {
             m_player.AddPoint(m_addPoint);
         } else {
@@ -432,13 +432,13 @@ public class GameController : MonoBehaviour
 
         m_state = PlayState.Waiting;
 
-        ++m_nextLayoutCardId;
+        ++m_nextLayoutCardIndex;
     }
 
     //順番にカードを置く、追加したやつによってスコアが変動
     public void CheckLayout()
     {
-        if (m_nextLayoutCardId < m_playerLeadCardsObjList.Count)
+        if (m_nextLayoutCardIndex < m_playerLeadCardsObjList.Count)
         {
             LayoutCard();
         }
@@ -454,7 +454,7 @@ public class GameController : MonoBehaviour
                     //スコア情報の更新
                     m_sceneManager.m_playerScore = m_player.GetScore();
                     for(int i = 0; i < m_sceneManager.OpponentsNum; i++) {
-                        m_sceneManager.setOpponetsScore(m_playerCpuList[i].Score, i);
+                        m_sceneManager.setOpponentsScore(m_playerCpuList[i].Score, i);
                     }
                     m_sceneManager.ChangeScene(SceneManager.Scene.End);
                 }));
@@ -471,7 +471,7 @@ public class GameController : MonoBehaviour
             else
             {
                 // Resetting to -1 is harmless; WaitToEndOpenCard sets it to 0 before it is read.
-                m_nextLayoutCardId = -1;
+                m_nextLayoutCardIndex = -1;
                 m_playerLeadCardsList.Clear();
                 m_SelectQueue = -1;
                 m_player.m_leadCard = null;
@@ -499,7 +499,7 @@ public class GameController : MonoBehaviour
         // is cleared right after it.
         if (m_replaceQueue)
         {
-            if (m_playerLeadCardsList.Values[m_nextLayoutCardId] == 0)
+            if (m_playerLeadCardsList.Values[m_nextLayoutCardIndex] == 0)
             {
                 //プレイヤー選択
                 var playerLeadCardObj = m_player.LeadCardObject();
@@ -507,7 +507,7 @@ public class GameController : MonoBehaviour
             }
             else
             {        //その他
-                int id = m_playerLeadCardsList.Values[m_nextLayoutCardId]-1;
+                int id = m_playerLeadCardsList.Values[m_nextLayoutCardIndex]-1;
                 var playerCpuLeadCardObj = m_playerCpuList[id].LeadCardObject;
                 m_SelectQueue = m_playerCpuList[id].SelectQueue(m_layout);
                 m_addPoint = m_layout.ReplaceCardQueue(m_SelectQueue, playerCpuLeadCardObj, m_playerCpuList[id].transform.position);
@@ -516,7 +516,7 @@ public class GameController : MonoBehaviour
         }
         else
         {
-            int id = m_playerLeadCardsList.Values[m_nextLayoutCardId];
+            int id = m_playerLeadCardsList.Values[m_nextLayoutCardIndex];
             if (id == 0)
             {
                 var playerLeadCardObj = m_player.LeadCardObject();

@@ -237,7 +237,7 @@ public class SceneManager : SingletonMonoBehaviour<SceneManager>{
 	/// </summary>
 	/// <param name="score">Score.</param>
 	/// <param name="opponentsIndex">Opponents index.</param>
-	public void setOpponetsScore(int score, int opponentsIndex){
+	public void setOpponentsScore(int score, int opponentsIndex){
 		if (m_opponentsNum > opponentsIndex) {
 			m_opponentsScore [opponentsIndex] = score;
 		}

@@ -16,12 +16,12 @@ public class TouchCard : MonoBehaviour, IPointerClickHandler, IBeginDragHandler,
 	private Queue<Vector2> m_posQueue = new Queue<Vector2>();
 	private Vector2 m_prevPosition = Vector2.zero;
 
-	private float m_swipThresh;	// 場を出す為に必要なスワイプの距離
+	private float m_swipeThresh;	// 場を出す為に必要なスワイプの距離
 	void Start () {
 		m_card = GetComponent<Card> ();
 
 		// One eighth of the screen height, e.g. 240 px on a 1920 px screen.
-		m_swipThresh = Screen.height * TouchConstants.CARD_SWIPE_THRESH_RATE;
+		m_swipeThresh = Screen.height * TouchConstants.CARD_SWIPE_THRESH_RATE;
 	}
 
 	public void OnPointerClick(PointerEventData eventData){
@@ -58,7 +58,7 @@ public class TouchCard : MonoBehaviour, IPointerClickHandler, IBeginDragHandler,
 			m_posQueue.Clear ();
 
 			// Only an upward swipe calls Lead.
-			if (sumPos.y > m_swipThresh) {
+			if (sumPos.y > m_swipeThresh) {
 				MyCards myCards = transform.parent.GetComponent<MyCards> ();
 				myCards.Lead();
 			}

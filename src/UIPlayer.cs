@@ -48,16 +48,16 @@ public class UIPlayer : MonoBehaviour {
 			addedScore.transform.position = transform.position;
 			addedScore.GetComponent<UIAddScore> ().AddScore (point, period);
 
-			RectTransform scoreTrans = m_icon.GetComponent<RectTransform> ();
-			scoreTrans.DOShakeAnchorPos (
+			RectTransform iconTrans = m_icon.GetComponent<RectTransform> ();
+			iconTrans.DOShakeAnchorPos (
 				UIConstants.PLAYER_SHAKE_INTERVAL,
 				new Vector2 (UIConstants.PLAYER_SHAKE_STRENGTH, UIConstants.PLAYER_SHAKE_STRENGTH), // 振動幅
 				10,					// 振動回数
 				90					// 振動方向:90で縦揺れ
 			);
 
-			RectTransform iconTrans = m_scoreText.GetComponent<RectTransform> ();
-			iconTrans.DOShakeAnchorPos (
+			RectTransform scoreTrans = m_scoreText.GetComponent<RectTransform> ();
+			scoreTrans.DOShakeAnchorPos (
 				UIConstants.PLAYER_SHAKE_INTERVAL,
 				new Vector2 (UIConstants.PLAYER_SHAKE_STRENGTH, UIConstants.PLAYER_SHAKE_STRENGTH), // 振動幅
 				10,					// 振動回数

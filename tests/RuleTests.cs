@@ -192,8 +192,8 @@ public class RuleTests : GameTest
         }
         ShowResults(0, -1, -2);
         Assert.Equal(Color.white, Manager.getOpponentsColor(2));
-        Manager.setOpponetsScore(-5, 2);
-        Manager.setOpponetsScore(-3, 1);
+        Manager.setOpponentsScore(-5, 2);
+        Manager.setOpponentsScore(-3, 1);
         Assert.Equal(new[] { -1, -3 }, Manager.m_opponentsScore);
         Assert.Empty(Errors);
     }
