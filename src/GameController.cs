@@ -328,16 +328,20 @@ public class GameController : MonoBehaviour
         m_layout.ShowLine();
     }
 
+    // Every lead card has finished its tween.
+    private bool AreLeadCardsStopped()
+    {
+        foreach (var card in m_playerLeadCardsObjList)
+        {
+            if (card.isTween()) return false;
+        }
+        return true;
+    }
+
     //リードしたカードの移動が終わるのを待つ
     private void WaitToEndMovingLeadCard()
     {
-        bool bIsStopped = true;
-        foreach (var card in m_playerLeadCardsObjList)
-        {
-            bIsStopped = bIsStopped && !card.isTween();
-        }
-
-        if (bIsStopped == true)
+        if (AreLeadCardsStopped())
         {
             m_state = PlayState.OpenCard;
         }
@@ -367,13 +371,7 @@ public class GameController : MonoBehaviour
     //カードの公開が終わるのを待つ
     private void WaitToEndOpenCard()
     {
-        bool bIsStopped = true;
-        foreach (var card in m_playerLeadCardsObjList)
-        {
-            bIsStopped = bIsStopped && !card.isTween();
-        }
-
-        if (bIsStopped == true)
+        if (AreLeadCardsStopped())
         {
             // Placement starts from the lowest card, at index 0 of the sorted lead list.
             m_nextLayoutCardIndex = 0;
