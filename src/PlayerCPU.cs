@@ -272,22 +272,7 @@ public class PlayerCPU : MonoBehaviour
 
             case 2:
 
-                // Candidates scoring -100 or less are never picked, and only a strictly higher
-                // score replaces the best, so the first of equal scores wins.
-                int maxCandidateScore = -100;
-                CandidateInfo maxScoreCandidate = new CandidateInfo { cardIndex = -1 };
-                
-                for (int i = 0; i < m_cardList.Count; i++)
-                {
-                    CandidateInfo cand = getCandidateInfo(layout, i);
-
-                    // select lead card logic ="score"
-                    if(maxCandidateScore < cand.candidateScore)
-                    {
-                        maxScoreCandidate = cand;
-                        maxCandidateScore = cand.candidateScore;
-                    }
-                }
+                CandidateInfo maxScoreCandidate = getMaxScoreCandidate(layout);
 
                 // With no candidate above -100 the lowest card is played.
                 if (maxScoreCandidate.cardIndex < 0)
@@ -305,20 +290,7 @@ public class PlayerCPU : MonoBehaviour
 
             case 3:
 
-                int maxCandidateScoreL3 = -100;
-                CandidateInfo maxScoreCandidateL3 = new CandidateInfo { cardIndex = -1 };
-
-                for (int i = 0; i < m_cardList.Count; i++)
-                {
-                    CandidateInfo cand = getCandidateInfo(layout, i);
-
-                    // select lead card logic ="score"
-                    if (maxCandidateScoreL3 < cand.candidateScore)
-                    {
-                        maxScoreCandidateL3 = cand;
-                        maxCandidateScoreL3 = cand.candidateScore;
-                    }
-                }
+                CandidateInfo maxScoreCandidateL3 = getMaxScoreCandidate(layout);
                 if (maxScoreCandidateL3.cardIndex < 0)
                 {
                     cardIndex = getMinimumCardIndex(); // レイアウトにカードナシ
@@ -378,6 +350,29 @@ public class PlayerCPU : MonoBehaviour
         cand.CalcCandidateScore();
 
         return cand;
+    }
+
+    /// <summary>
+    /// Candidates scoring -100 or less are never picked, and only a strictly higher score replaces
+    /// the best, so the first of equal scores wins. With no pick the cardIndex is -1.
+    /// </summary>
+    CandidateInfo getMaxScoreCandidate(Layout layout)
+    {
+        int maxCandidateScore = -100;
+        CandidateInfo maxScoreCandidate = new CandidateInfo { cardIndex = -1 };
+
+        for (int i = 0; i < m_cardList.Count; i++)
+        {
+            CandidateInfo cand = getCandidateInfo(layout, i);
+
+            // select lead card logic ="score"
+            if(maxCandidateScore < cand.candidateScore)
+            {
+                maxScoreCandidate = cand;
+                maxCandidateScore = cand.candidateScore;
+            }
+        }
+        return maxScoreCandidate;
     }
 
     /// <summary>
