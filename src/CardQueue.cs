@@ -67,6 +67,7 @@ public class CardQueue : MonoBehaviour
 	{
 		for(int i=0;i<m_cardQueue.Count;i++)
 		{
+			float takeTime = CardQueueConstants.TIME_PLAYER_TAKE/m_sceneManager.m_playSpeed;
 			GameObject delObj;
 			delObj = m_cardQueue[i].gameObject;
 			Card delCard = delObj.GetComponent<Card>();
@@ -90,7 +91,7 @@ public class CardQueue : MonoBehaviour
 			targetInfo.scale					= shrinkScale;
 			// All five phases last 0.5 / playSpeed; at speed 2 each takes 0.25 s, 1.25 s in total,
 			// and then the card destroys itself.
-			delCard.StartRemoveAnimation(startInfo,keepInfo,targetInfo,CardQueueConstants.TIME_PLAYER_TAKE/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_PLAYER_TAKE/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_PLAYER_TAKE/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_PLAYER_TAKE/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_PLAYER_TAKE/m_sceneManager.m_playSpeed,true);
+			delCard.StartRemoveAnimation(startInfo,keepInfo,targetInfo,takeTime,takeTime,takeTime,takeTime,takeTime,true);
 		}
 		// The list is cleared at once while the cards are still flying, so the queue counts as
 		// empty straight away.
@@ -123,6 +124,7 @@ public class CardQueue : MonoBehaviour
 			break;
 			
 		case CardAnimation.CardAnimState.LayoutAnimating:
+			float layoutTime = CardQueueConstants.TIME_LAYOUT_ANIMATION/m_sceneManager.m_playSpeed;
 			CardAnimation.AnimInfo initTargetInfo = new CardAnimation.AnimInfo(transform);
 			initTargetInfo.position			= new Vector3(0.0f,0.0f,CardQueueConstants.OFFSET_CARD_DEPTH);
 			initTargetInfo.rotation			= Quaternion.identity;
@@ -133,10 +135,11 @@ public class CardQueue : MonoBehaviour
 			endTargetInfo.scale		= targetScale;
 			// The card first goes to a fixed world point at 1.5x scale, holds, then settles into
 			// its slot.
-			card.StartLayoutAnimation(initTargetInfo,endTargetInfo,CardQueueConstants.TIME_LAYOUT_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_LAYOUT_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_LAYOUT_ANIMATION/m_sceneManager.m_playSpeed);
+			card.StartLayoutAnimation(initTargetInfo,endTargetInfo,layoutTime,layoutTime,layoutTime);
 			break;
 			
 		case CardAnimation.CardAnimState.RemoveAnimating:
+			float removeTime = CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed;
 			// With wait, start and middle are the same pose, so the card holds in front before
 			// dropping onto the queue origin, the first slot.
 			if(wait)
@@ -144,7 +147,7 @@ public class CardQueue : MonoBehaviour
 				CardAnimation.AnimInfo startInfo	= new CardAnimation.AnimInfo(card.transform.position + new Vector3(0.0f,0.0f,CardQueueConstants.OFFSET_CARD_DEPTH),Quaternion.identity,targetScale);
 				CardAnimation.AnimInfo middleInfo	= new CardAnimation.AnimInfo(card.transform.position + new Vector3(0.0f,0.0f,CardQueueConstants.OFFSET_CARD_DEPTH),Quaternion.identity,targetScale);
 				CardAnimation.AnimInfo endInfo		= new CardAnimation.AnimInfo(transform.position,Quaternion.identity,targetScale);
-				card.StartRemoveAnimation(startInfo,middleInfo,endInfo,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed);
+				card.StartRemoveAnimation(startInfo,middleInfo,endInfo,removeTime,removeTime,removeTime,removeTime,removeTime);
 			}else{
 				// Not waiting: the card goes from the fixed point to 20 to the right of the queue,
 				// then back to the first slot.
@@ -155,7 +158,7 @@ public class CardQueue : MonoBehaviour
 				CardAnimation.AnimInfo middleInfo	= new CardAnimation.AnimInfo(transform.position + targetPos,Quaternion.identity,targetScale);
 				//大きくなったら、縮小
 				CardAnimation.AnimInfo endInfo		= new CardAnimation.AnimInfo(transform.position,Quaternion.identity,targetScale);
-				card.StartRemoveAnimation(startInfo,middleInfo,endInfo,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed,CardQueueConstants.TIME_REMOVE_ANIMATION/m_sceneManager.m_playSpeed);
+				card.StartRemoveAnimation(startInfo,middleInfo,endInfo,removeTime,removeTime,removeTime,removeTime,removeTime);
 			}
 			break;
 		}
