@@ -70,9 +70,9 @@ public static class Scenes
         MakeLabel(config, Label.PlayerColor);
         Make("Icon", MakeChoice<BtColorSelect>("ColorSelect", config, b => b.SelectNext), typeof(Image));
         MakeLabel(config, Label.EnemyNum);
-        MakeImages("OpponentsList", MakeChoice<BtOpponentsSelect>("OpponentsSelect", config, b => b.SelectNext), 4);
+        MakeImages("OpponentsList", MakeChoice<BtOpponentsSelect>("OpponentsSelect", config, b => b.SelectNext), SceneConstants.MAX_OPPONENTS_NUM);
         MakeLabel(config, Label.EnemyLevel);
-        MakeImages("LevelList", MakeChoice<BtDifficultySelect>("DifficultySelect", config, b => b.SelectNext), 3);
+        MakeImages("LevelList", MakeChoice<BtDifficultySelect>("DifficultySelect", config, b => b.SelectNext), SceneConstants.MAX_LEVEL_NUM);
 
         var title = Make("Title", canvas, typeof(RectTransform)).transform;
         MakeLabel(title, Label.Title1);
@@ -134,7 +134,7 @@ public static class Scenes
         var settings = Make("Settings", null, typeof(Canvas)).transform;
         MakeButton("OpenSettings", settings, null, typeof(BtOpenSettings));
         var panel = Make("Panel", Make("SettingsBg", settings, typeof(RectTransform)).transform, typeof(RectTransform), typeof(BtSettings)).transform;
-        MakeImages("LevelList", MakeButton("SpeedBt", panel).transform, 3);
+        MakeImages("LevelList", MakeButton("SpeedBt", panel).transform, SceneConstants.MAX_SPEED_NUM);
         MakeButton("HomeBt", panel);
         MakeButton("CloseBt", panel);
         MakeLabel(panel, Label.Settings);
